@@ -1,0 +1,10 @@
+public class LegendaryBallData
+{
+	public BallTraits ballTraits = new BallTraits();
+
+	public ItemDataBase resourceData = new ItemDataBase();
+
+	public LegendaryBallData()
+	{
+	}
+}

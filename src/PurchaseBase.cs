@@ -1,0 +1,18 @@
+/*
+ * Declares a MonoBehaviour whose Start and Update methods do nothing.
+ */
+using UnityEngine;
+
+public class PurchaseBase : MonoBehaviour
+{
+	// Use this for initialization
+	void Start ()
+	{
+	}
+
+	// Update is called once per frame
+	void Update ()
+	{
+	
+	}
+}

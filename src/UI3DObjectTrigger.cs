@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class UI3DObjectTrigger : MonoBehaviour
+{
+	void OnMouseUpAsButton ()
+	{
+	}
+}
