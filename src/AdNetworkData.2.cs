@@ -2,7 +2,7 @@ using UnityEngine;
 using AlvaRa;
 
 [CreateAssetMenu( fileName = "AdNetworkData", menuName = "ScriptableObject/AdNetworkData", order = 1 )]
-public class AdNetworkData : ELVOVOScriptableObject
+public partial class AdNetworkData : ELVOVOScriptableObject
 {
     public enum AD_NETWORK
     {
@@ -12,16 +12,10 @@ public class AdNetworkData : ELVOVOScriptableObject
         CHART_BOOST,
     }
 
-    public AD_NETWORK network;
-    public int priority;
     public string appIdAndroid;
     public string appIdApple;
 
     public string appKey; // only used for chart boost
-
-    public void Init()
-    {
-    }
 
     public override void Destroy()
     {

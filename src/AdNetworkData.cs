@@ -1,12 +1,5 @@
-public class AdNetworkData
+public partial class AdNetworkData
 {
-    public enum AD_NETWORK
-    {
-        AD_MOB,
-        CHART_BOOST,
-        UNITY_ADS
-    }
-
     public AD_NETWORK network = AD_NETWORK.CHART_BOOST;
     public int priority;
     public int maxRewardedVideos = 20;

@@ -31,7 +31,7 @@ public class AdNetworkManager : MonoBehaviour
     
     public void Awake()
     {
-        _networkListData = Utilities.LoadELVOVOObjectFromResources<AdNetworkListData>( "AdNetworkListData" );
+        _networkListData = Utilities.LoadJDFObjectFromResources<AdNetworkListData>( "AdNetworkListData" );
 
         List<AdNetworkData> dataList = _networkListData.adNetworkDataList;
         for( int i = 0, cnt = dataList.Count; i < cnt; i++ )

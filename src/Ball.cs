@@ -265,7 +265,7 @@ public class Ball : MonoBehaviour
 			return;
 
 		_currentCollisionMask = _scoredBallLayerMask;
-		var shotType = isScore ? ShotType.Score : ShotType.Miss;
+		var shotType = isScore ? ShotType.Hit : ShotType.Miss;
 
 		int points = 0;
 		int coins = 0;

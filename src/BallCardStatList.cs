@@ -159,7 +159,7 @@ public class BallCardStatList : MonoBehaviour {
 	
 	public void SetStat (int statID, bool isModItem, float value, string formattedString = null, bool applyToLabel = false, Color? labelColor = null) {
 		if(_statMapping.ContainsKey(statID)){
-			_statMapping[statID].SetStatValue (value, formattedString, applyToLabel, labelColor: labelColor);
+			_statMapping[statID].SetStatValue (value, formattedString, applyToLabel, color: labelColor);
 			ShowStat (_statMapping[statID], !isModItem || (isModItem && value > 0));
 		}
 	}

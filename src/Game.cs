@@ -106,7 +106,7 @@ public class Game : MonoBehaviour
 
     private void Update()
     {
-        if( gameStarted && ( _gameType & GameType.TimedAttack ) > 0 )
+        if( gameStarted && ( _gameType & GameType.TIME_BASED ) > 0 )
         {
             _currentRoundStatus -= Time.deltaTime;
             if( _currentRoundStatus <= 10 && !_timeRunningOut )
@@ -145,7 +145,7 @@ public class Game : MonoBehaviour
 
     public void RegisterShot( ShotType shotType, int score, int currency )
     {
-        if( ( shotType & ShotType.Made ) > 0 )
+        if( ( shotType & ShotType.Hit ) > 0 )
         {
             currentScoreStreak++;
             IncrementScore( score, shotType );
@@ -320,7 +320,7 @@ public class Game : MonoBehaviour
     {
         TaskData.GAME_TYPE gameType = TaskData.GAME_TYPE.NONE;
 
-        if( mode == CabinetMode.FivePointShot )
+        if( mode == CabinetMode.Static )
         {
             gameType = TaskData.GAME_TYPE.CLASSIC;
         }

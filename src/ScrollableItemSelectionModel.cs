@@ -120,7 +120,7 @@ public class ScrollableItemSelectionModel : MonoBehaviour
 	/// <param name="itemDataList">Items to place in the content panel</param>
 	/// <param name="cellSize">Size of each content item</param>
 	/// <param name="spacing">Gap between content items</param>
-	public void Init( ISelectableItemComponent[] itemDataList, Vector2 cellSize, Vector2 spacing, int maxRows = 0, int maxColumns = 0, bool noScroll = false, ScrollableItemSelectionView.ViewableScrollbars shownScrollbars = ScrollableItemSelectionView.ViewableScrollbars.BOTH ) {
+	public void Init( ISelectableItemComponent[] itemDataList, Vector2 cellSize, Vector2 spacing, int maxRows = 0, int maxColumns = 0, bool noScroll = false, ScrollableItemSelectionView.ViewableScrollbars shownScrollbars = ScrollableItemSelectionView.ViewableScrollbars.Horizontal | ScrollableItemSelectionView.ViewableScrollbars.Vertical ) {
 		Vector2 actualSpacing = new Vector2( spacing.x >= 0f ? spacing.x : _view.GetSpacingWidth(), spacing.y >= 0f ? spacing.y : _view.GetSpacingHeight() );
 		Vector2 gridSize = new Vector2( cellSize.x > 0f ? cellSize.x : _view.GetWidth( actualSpacing.x ), cellSize.y > 0f ? cellSize.y : _view.GetHeight( actualSpacing.y ) );
 
@@ -307,7 +307,7 @@ public class ScrollableItemSelectionModel : MonoBehaviour
 				_selectedItems.Add( sender );
 			}
 
-			if( sender.itemState == ISelectableItemComponent.ItemSelectionState.SELECTED ) {
+			if( sender.itemState == ItemState.State_Available ) {
 				if( _lastValidSelectedItems.Count > 0 ) {
 					_lastValidSelectedItems[0] = sender;
 				}

@@ -96,7 +96,7 @@ public class StorePurchaseModel : ScreenBaseModel
 			int guaranteedCount										= packData.guaranteedTypes.Count;
 			for(; cardIndex < guaranteedCount; ++cardIndex)
 			{
-				Type type											= packData.guaranteedTypes[cardIndex] == CollectableItemType.Ball ? typeof(BallItemData) : typeof(ModItemData);
+				Type type											= packData.guaranteedTypes[cardIndex] == CardPackData.CollectableType.Type_Ball ? typeof(BallItemData) : typeof(ModItemData);
 				cardList[cardIndex]								= itemManager.GetRandomCollectableFromItemGrade(packData.itemGrade, type);
 			}
 			

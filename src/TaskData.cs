@@ -156,9 +156,11 @@ public abstract class TaskData{
 	
 	[Flags]
 	public enum GAME_TYPE{
+		NONE = 0,
 		CLASSIC = 1,
 		MOVING = 2,
-		SPECIAL = 4
+		SPECIAL = 4,
+		CAREER = 8
 	}//GAME_TYPE
 
 	[Flags]
