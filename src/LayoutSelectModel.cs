@@ -21,7 +21,7 @@ public class LayoutSelectModel : ScreenBaseModel
 
     protected override IEnumerator Start()
     {
-        base.Start();
+        yield return StartCoroutine(base.Start());
         yield return null;
     } // End of function Start
 

@@ -50,9 +50,9 @@ namespace GooglePlayGames
 
         void Show<T>(string title, Dictionary<string, T> values, string unit)
         {
-            if (!IsAuthenticated()) { Debug.Log(title + ": not signed in"); return; }
-            Debug.Log(title + " of " + _user + ":");
-            foreach (KeyValuePair<string, T> v in values) Debug.Log("  " + v.Key + " " + v.Value + unit);
+            if (!IsAuthenticated()) { Console.WriteLine(title + ": not signed in"); return; }
+            Console.WriteLine(title + " of " + _user + ":");
+            foreach (KeyValuePair<string, T> v in values) Console.WriteLine("  " + v.Key + " " + v.Value + unit);
         }
     }
 }

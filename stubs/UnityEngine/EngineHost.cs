@@ -53,7 +53,17 @@ namespace UnityEngine
 		}
 
 		public static void RegisterScene(int buildIndex, Action builder) { scenes[buildIndex] = builder; }
-		public static void RegisterPrefab(string path, Object prefab) { prefabs[path] = prefab; }
+		/// <summary>Builds a prefab: its objects stay outside every scene, get no messages and are only cloned.</summary>
+		public static GameObject BuildPrefab(string path, Func<GameObject> build)
+		{
+			int first = objects.Count;
+			bool wasBuilding = building;
+			building = true;
+			try { prefabs[path] = build(); }
+			finally { building = wasBuilding; }
+			objects.RemoveRange(first, objects.Count - first);
+			return (GameObject) prefabs[path];
+		}
 
 		/// <summary>Builds a scene at once, outside any frame, as the player does with the first scene.</summary>
 		public static void LoadFirstScene(int buildIndex) { pendingScene = buildIndex; LoadPendingScene(); }

@@ -57,14 +57,18 @@ namespace UnityEngine
 	/// <summary>Named states built from clips; the first clip added is the default one.</summary>
 	public class Animation : Behaviour, ITicking
 	{
-		readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
+		// Clips are kept as serialized lists so that Instantiate gives a clone its own states.
+		[SerializeField] List<string> names = new List<string>();
+		[SerializeField] List<AnimationClip> clips = new List<AnimationClip>();
+		[NonSerialized] Dictionary<string, AnimationState> _states;
+		Dictionary<string, AnimationState> states { get { return _states ??= names.Zip(clips).ToDictionary(p => p.First, p => new AnimationState { clip = p.Second }); } }
 
 		public AnimationClip clip { get; set; }
 		public AnimationState this[string name] { get { return states.TryGetValue(name, out AnimationState s) ? s : null; } }
 
 		public void AddClip(AnimationClip clip, string name)
 		{
-			states[name] = new AnimationState { clip = clip };
+			names.Add(name); clips.Add(clip); _states = null;
 			if(this.clip == null) this.clip = clip;
 		}
 
