@@ -1,6 +1,122 @@
-// PLACEHOLDER by the lead so the example builds: the game-scene helper owns this file and replaces it.
+// The game scene (build index 3) and the prefabs it loads: a cabinet per cabinet in the data and a
+// ball per ball type. Metres; the player looks along +z from the camera. The screen's centre maps to
+// the camera's position 1.5 ahead (the ball's release point at z = 0); a fast upward swipe that ends
+// there throws the ball so that its aim assist drops it through the hoop 3.05 ahead and 1.8 high.
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
 public static partial class Scenes
 {
-	static void GameScene() { }
-	static void GamePrefabs() { }
+	public static readonly Vector3 PlayCamera = new Vector3(0, 2.2f, -1.5f), Hoop = new Vector3(0, 1.8f, 4), Board = new Vector3(0, 2.4f, 4.35f);
+
+	static void GameScene()
+	{
+		Build.Add<Camera>(Build.Node("Main Camera", null, PlayCamera), "viewWidth", 3f);
+		Build.Add<UITweenTransform>(Build.Node("CameraPos_Play", null, PlayCamera));
+		Build.Add<UITweenTransform>(Build.Node("CameraPos_Screen", null, new Vector3(0, 2.6f, -3)));
+		Build.Node("Game").AddComponent<Game>();
+
+		Transform canvas = Build.UI("Canvas").transform;
+		Build.Add<UITweenRectTransform>(Build.UI("UI_Panel_Active_Trans", canvas));
+		var hud = Screen<HUDModel, HUDView>("HUD", canvas);
+		Build.Set(hud.model, "_isStartScreen", true);
+		Build.Set(hud.model, "overrideBackButton", true);
+		Build.Set(hud.view.GetComponent<HUDView>(), "_btnPause", Build.Button("Pause", hud.view, hud.model.PauseGame, "Pause"));
+		GameObject icons = Build.UI("BallIndicator", hud.view);
+		Build.Set(hud.model, "_ballIndicator", Build.Add<BallIndicator>(icons, "_indicatorIcons", Enumerable.Range(1, 8).Select(i => Build.Image("Ball" + i, icons.transform)).ToArray(),
+			"_availableColor", Color.white, "_unavailableColor", new Color(0.3f, 0.3f, 0.3f)));
+
+		GameObject hud3D = Build.UI("HUD3D"), start = Build.UI("GameStart", hud3D.transform), active = Build.UI("GameActive", hud3D.transform);
+		Build.Label("Ready", start.transform, "Get ready");
+		Build.Label("ScoreCaption", active.transform, "Score");
+		Text score = Build.Label("Score", active.transform);
+		Build.Label("TimeCaption", active.transform, "Time");
+		Build.Add<HUD3DView>(hud3D, "_gameStartRoot", start, "_gameActiveRoot", active, "_txtScore", score, "_txtRoundStatus", Build.Label("Time", active.transform));
+
+		var over = Screen<GameOverModel, GameOverView>("GameOver", canvas);
+		Build.Label("Title", over.view, "Game Over");
+		Build.Label("ScoreCaption", over.view, "Score");
+		Text overScore = Build.Label("Score", over.view);
+		Build.Label("CurrencyCaption", over.view, "Coins");
+		GameOverView overView = over.view.GetComponent<GameOverView>();
+		Build.Set(overView, "_txtScore", overScore);
+		Build.Set(overView, "_txtCurrency", Build.Label("Currency", over.view));
+		Build.Set(overView, "_btnPlayAgain", Build.Button("PlayAgain", over.view, null, "Play again"));
+		Build.Set(overView, "_btnMainMenu", Build.Button("MainMenu", over.view, null, "Main menu"));
+
+		var pause = Screen<PauseModel, PauseView>("Pause", canvas);
+		Build.Label("Title", pause.view, "Paused");
+		Build.Set(pause.view.GetComponent<PauseView>(), "_musicSlider", Build.Slider("MusicVolume", pause.view, pause.model.SetMusicVolume));
+		Build.Set(pause.view.GetComponent<PauseView>(), "_soundSlider", Build.Slider("SoundVolume", pause.view, pause.model.SetSoundVolume));
+		Build.Button("Resume", pause.view, pause.model.Resume, "Resume");
+		Build.Button("Restart", pause.view, pause.model.Restart, "Restart");
+		Build.Button("Quit", pause.view, pause.model.QuitToTitle, "Quit");
+	}
+
+	static void GamePrefabs()
+	{
+		ItemDataList data = AlvaRa.Utilities.LoadJDFObjectFromResources<ItemDataList>("ItemDataList");
+		foreach(CabinetItemData cabinet in data.cabinetItemDataList)
+			EngineHost.BuildPrefab("Cabinets/Game/Cabinet_" + cabinet.resourceID, () => Cabinet("Cabinet_" + cabinet.resourceID));
+		ItemGenerationData items = data.itemGenerationData;
+		foreach(string ball in items.ballItemResourceList.Select(b => b.resourceID).Append(items.testerRewardBall.resourceData.resourceID))
+			EngineHost.BuildPrefab("Balls/Game/Ball_" + ball, () => Ball("Ball_" + ball));
+	}
+
+	static GameObject Ball(string name)
+	{
+		GameObject ball = Build.Node(name);
+		ball.layer = LayerMask.NameToLayer("Ball");
+		ball.AddComponent<Rigidbody>();
+		Build.Add<BoxCollider>(ball, "size", Vector3.one * 0.24f);
+		string[] hits = { "Rim", "Backboard", "HoopNet", "Netting", "Ball", "Cabinet", "Frame" };
+		Build.Add<Ball>(ball, "_thrownBallLayerMask", (LayerMask) LayerMask.GetMask(hits.Concat(new[] { "HoopTrigger", "RegisterShotTrigger", "StartShotTrigger" }).ToArray()),
+			"_scoredBallLayerMask", (LayerMask) LayerMask.GetMask(hits.Append("BallTray").ToArray()));
+		return ball;
+	}
+
+	/// <summary>A box collider on the object, on the named layer.</summary>
+	static GameObject Box(GameObject go, string layer, Vector3 size, bool trigger)
+	{
+		go.layer = LayerMask.NameToLayer(layer);
+		Build.Add<BoxCollider>(go, "size", size, "isTrigger", trigger);
+		return go;
+	}
+
+	static RoundSettings Round(string name, int score, float time, RoundSettings.TransitionType next = RoundSettings.TransitionType.Type_None, float target = 0, params GameObject[] active)
+	{
+		return new RoundSettings { modeSettingName = name, scoreAmount = score, roundTime = time, roundTransitionType = next, roundTransitionTarget = target, modeActiveObjects = active, modeAnimations = new Animation[0] };
+	}
+
+	/// <summary>
+	/// Eight ball positions in the tray before the player; the backboard (which the moving modes move)
+	/// holds the hoop trigger and the rim; a missed or scored ball falls through the register-shot
+	/// trigger and then the ball tray trigger, which hands it back.
+	/// </summary>
+	static GameObject Cabinet(string name)
+	{
+		GameObject root = Build.Node(name);
+		Transform t = root.transform;
+		GameObject positions = Build.Node("BallPositions", t);
+		for(int i = 0; i < 8; i++) Build.Node("BallPosition" + (i + 1), positions.transform, new Vector3(-1.05f + 0.3f * i, 0.5f, 0.4f));
+		Transform board = Box(Build.Node("Backboard", Build.Node("BackboardMount", t, Board).transform), "Backboard", new Vector3(1.2f, 0.9f, 0.4f), false).transform;
+		GameObject hoop = Box(Build.Node("HoopTrigger", board, Hoop - Board), "HoopTrigger", new Vector3(0.5f, 0.3f, 0.5f), true);
+		hoop.AddComponent<ScoreDetector>();
+		Box(Build.Node("RimFront", board, Hoop - Board + new Vector3(0, 0.15f, -0.25f)), "Rim", new Vector3(0.5f, 0.06f, 0.06f), false);
+		Box(Build.Node("RimLeft", board, Hoop - Board + new Vector3(-0.25f, 0.15f, 0)), "Rim", new Vector3(0.06f, 0.06f, 0.5f), false);
+		Box(Build.Node("RimRight", board, Hoop - Board + new Vector3(0.25f, 0.15f, 0)), "Rim", new Vector3(0.06f, 0.06f, 0.5f), false);
+		Box(Build.Node("FrameLeft", t, new Vector3(-1.6f, 1.5f, 3)), "Frame", new Vector3(0.1f, 3, 6), false);
+		Box(Build.Node("FrameRight", t, new Vector3(1.6f, 1.5f, 3)), "Frame", new Vector3(0.1f, 3, 6), false);
+		Box(Build.Node("RegisterShotTrigger", t, new Vector3(0, 0.6f, 5)), "RegisterShotTrigger", new Vector3(6, 0.4f, 6), true);
+		Box(Build.Node("BallTray", t, new Vector3(0, 0.15f, 5)), "BallTray", new Vector3(6, 0.4f, 6), true);
+		GameObject special = Build.Node("SpecialLights", t);
+		special.SetActive(false);
+		var type = RoundSettings.TransitionType.Type_Score;
+		Build.Add<Cabinet>(root, "_ballPositionContainer", positions.transform, "_hoopTrigger", hoop.transform, "_backboardTransform", board,
+			"_modeStaticSettings", new ModeSettings { gameType = GameType.STATIC_HOOP | GameType.TIME_BASED, roundSettings = new[] { Round("Regular", 10, 30, type, 100), Round("Bonus", 20, 10) } },
+			"_modeMovingSettings", new ModeSettings { gameType = GameType.MOVING_HOOP | GameType.TIME_BASED, roundSettings = new[] { Round("Slow", 10, 30, RoundSettings.TransitionType.Type_Time, 10), Round("Fast", 20, 5) } },
+			"_modeSpecialSettings", new ModeSettings { gameType = GameType.SPECIAL | GameType.TIME_BASED, roundSettings = new[] { Round("Special", 15, 45, RoundSettings.TransitionType.Type_None, 0, special) } });
+		return root;
+	}
 }

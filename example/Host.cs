@@ -32,12 +32,14 @@ public class Host
 
 	public bool quit { get { return EngineHost.quitRequested; } }
 
-	/// <summary>Loads the boot scene and runs until the main menu shows (at most a minute), calling onFrame after each frame.</summary>
+	/// <summary>Loads the boot scene and runs until the main menu shows (at most a real minute, as the testers list comes over the network), calling onFrame after each frame.</summary>
 	public void Boot(Action onFrame = null)
 	{
 		EngineHost.LoadFirstScene(0);
-		for(int frame = 0; frame < 1800 && !(MainMenuModel.instance != null && MainMenuModel.instance._isActive && LoadingModel.instance == null); frame++)
+		var clock = System.Diagnostics.Stopwatch.StartNew();
+		while(clock.Elapsed.TotalSeconds < 60 && !(MainMenuModel.instance != null && MainMenuModel.instance._isActive && LoadingModel.instance == null))
 		{
+			if(!ItemManager.instance.inventoryLoaded) System.Threading.Thread.Sleep(1);
 			EngineHost.Step(FrameTime);
 			onFrame?.Invoke();
 		}

@@ -58,11 +58,11 @@ public static partial class Scenes
 		return Build.Add<BallCardStatList>(list, fields);
 	}
 
-	/// <summary>An item card with its small and large faces; a list card is a button with flip and collect animations.</summary>
+	/// <summary>An item card with its small and large faces (a display card shows the large one); a list card is a button with flip and collect animations.</summary>
 	static CollectableSelectableItem Card(string name, Transform parent, bool listCard)
 	{
 		GameObject root = Build.UI(name, parent);
-		CollectableSelectableItem card = Build.Add<CollectableSelectableItem>(root, "_smallCard", Face("SmallCard", root.transform), "_largeCard", Face("LargeCard", root.transform),
+		CollectableSelectableItem card = Build.Add<CollectableSelectableItem>(root, "_smallCard", Face("SmallCard", root.transform, listCard), "_largeCard", Face("LargeCard", root.transform, true),
 			"_selectedBorder", Build.Image("SelectedBorder", root.transform));
 		if(!listCard) return card;
 		Animation animation = root.AddComponent<Animation>();
@@ -73,9 +73,9 @@ public static partial class Scenes
 		return card;
 	}
 
-	static CollectablesCard Face(string name, Transform parent)
+	static CollectablesCard Face(string name, Transform parent, bool active)
 	{
-		GameObject face = Build.UI(name, parent), front = Build.UI("CardFront", face.transform), back = Build.UI("CardBack", face.transform);
+		GameObject face = Build.UI(name, parent, active), front = Build.UI("CardFront", face.transform), back = Build.UI("CardBack", face.transform);
 		return Build.Add<CollectablesCard>(face, "_gradeBaseGraphic", Build.Image("Grade", front.transform), "_itemImage", Build.Image("Icon", front.transform), "_itemName", Build.Label("Name", front.transform),
 			"_pointCount", Build.Label("PointCount", front.transform), "_statList", StatList("Stats", front.transform), "_cardFront", front, "_cardBack", back);
 	}

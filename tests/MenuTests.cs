@@ -13,7 +13,11 @@ public class MenuTests : IDisposable
 	readonly string folder = Directory.CreateTempSubdirectory("menu").FullName;
 	Host host;
 
-	public MenuTests() { Environment.SetEnvironmentVariable(Application.DataPathVariable, folder); }
+	public MenuTests()
+	{
+		Environment.SetEnvironmentVariable(Application.DataPathVariable, folder);
+		Environment.SetEnvironmentVariable("WWW_HOST", "127.0.0.1:1");
+	}
 
 	public void Dispose()
 	{
@@ -55,10 +59,13 @@ public class MenuTests : IDisposable
 	public void BackOnTheMainMenuAsksToQuitAndYesQuitsSaving()
 	{
 		Boot();
-		Tap("Options");
-		Assert.StartsWith("== OptionsView ==", host.Describe());
-		host.Back();
-		Assert.StartsWith("== MainMenuView ==", host.Describe());
+		foreach(string screen in new[] { "Options", "Cabinets:CabinetSelect", "Modes:ModeSelect", "Layouts:LayoutSelect", "Balls:BallSelect", "Inventory", "Store" })
+		{
+			Tap(screen.Split(':')[0]);
+			Assert.StartsWith("== " + screen.Split(':').Last() + "View ==", host.Describe());
+			host.Back();
+			Assert.StartsWith("== MainMenuView ==", host.Describe());
+		}
 
 		host.Back();
 		string dialog = host.Describe();

@@ -11,9 +11,21 @@ public class StoreJobsTests : IDisposable
 	readonly string folder = Directory.CreateTempSubdirectory("storejobs").FullName;
 	Host host;
 
-	public StoreJobsTests() { Environment.SetEnvironmentVariable(Application.DataPathVariable, folder); }
+	readonly string wwwHost = Environment.GetEnvironmentVariable("WWW_HOST");
 
-	public void Dispose() { EngineHost.Reset(); Directory.Delete(folder, true); }
+	// The testers list is fetched from a closed local port, so that boot does not wait on the network.
+	public StoreJobsTests()
+	{
+		Environment.SetEnvironmentVariable(Application.DataPathVariable, folder);
+		Environment.SetEnvironmentVariable("WWW_HOST", "127.0.0.1:1");
+	}
+
+	public void Dispose()
+	{
+		EngineHost.Reset();
+		Environment.SetEnvironmentVariable("WWW_HOST", wwwHost);
+		Directory.Delete(folder, true);
+	}
 
 	static SaveLoadManager Save { get { return SaveLoadManager.instance; } }
 	static ItemManager Items { get { return ItemManager.instance; } }

@@ -115,13 +115,15 @@ namespace UnityEngine
 
 		public static Object Load(string path) { return Load<Object>(path); }
 
-		/// <summary>A prefab the host registered under the path (or its component of type T), else a TextAsset from a file of that path with any extension, else null.</summary>
+		/// <summary>A prefab the host registered under the path (or its component of type T), else a TextAsset from a file of that path with any extension.</summary>
 		public static T Load<T>(string path) where T : Object
 		{
 			if(EngineHost.prefabs.TryGetValue(path, out Object prefab)) return prefab as T ?? (prefab as GameObject).GetComponent<T>();
 			string folder = Path.Combine(Folder, Path.GetDirectoryName(path) ?? "");
 			string file = Directory.Exists(folder) ? Directory.GetFiles(folder, Path.GetFileName(path) + ".*").FirstOrDefault() : null;
-			return file == null ? null : new TextAsset(File.ReadAllText(file)) as T;
+			if(file != null) return new TextAsset(File.ReadAllText(file)) as T;
+			// Missing art: the line material is used unchecked, so it is a blank one; the rest is null.
+			return typeof(T) == typeof(Material) ? new Material() as T : null;
 		}
 
 		public static void UnloadAsset(Object assetToUnload) { }
