@@ -1,7 +1,9 @@
 // The game scene (build index 3) and the prefabs it loads: a cabinet per cabinet in the data and a
-// ball per ball type. Metres; the player looks along +z from the camera. The screen's centre maps to
-// the camera's position 1.5 ahead (the ball's release point at z = 0); a fast upward swipe that ends
-// there throws the ball so that its aim assist drops it through the hoop 3.05 ahead and 1.8 high.
+// ball per ball type. Metres; the player looks along +z. The camera's viewWidth of 3 maps the screen's
+// centre to (0, 2.2, 0); a fast upward swipe ending there (y 500 to 700 px) throws the ball so
+// that its aim assist drops it through the hoop 4 ahead and 1.8 high. BallManager and the input
+// manager are made by their own instance getters, so the scene holds no second copy of them.
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -18,7 +20,7 @@ public static partial class Scenes
 		Build.Node("Game").AddComponent<Game>();
 
 		Transform canvas = Build.UI("Canvas").transform;
-		Build.Add<UITweenRectTransform>(Build.UI("UI_Panel_Active_Trans", canvas));
+		UITweenable panel = Build.Add<UITweenRectTransform>(Build.UI("UI_Panel_Active_Trans", canvas));
 		var hud = Screen<HUDModel, HUDView>("HUD", canvas);
 		Build.Set(hud.model, "_isStartScreen", true);
 		Build.Set(hud.model, "overrideBackButton", true);
@@ -46,6 +48,8 @@ public static partial class Scenes
 		Build.Set(overView, "_btnMainMenu", Build.Button("MainMenu", over.view, null, "Main menu"));
 
 		var pause = Screen<PauseModel, PauseView>("Pause", canvas);
+		// The pause panel slides in, as the game over panel does (its wait in scaled time holds while paused).
+		Build.Set(pause.model, "_onActivateMoveableItems", new List<MoveableUIItem> { new MoveableUIItem(pause.model.gameObject, panel, 0.2f, true) });
 		Build.Label("Title", pause.view, "Paused");
 		Build.Set(pause.view.GetComponent<PauseView>(), "_musicSlider", Build.Slider("MusicVolume", pause.view, pause.model.SetMusicVolume));
 		Build.Set(pause.view.GetComponent<PauseView>(), "_soundSlider", Build.Slider("SoundVolume", pause.view, pause.model.SetSoundVolume));
@@ -101,11 +105,11 @@ public static partial class Scenes
 		GameObject positions = Build.Node("BallPositions", t);
 		for(int i = 0; i < 8; i++) Build.Node("BallPosition" + (i + 1), positions.transform, new Vector3(-1.05f + 0.3f * i, 0.5f, 0.4f));
 		Transform board = Box(Build.Node("Backboard", Build.Node("BackboardMount", t, Board).transform), "Backboard", new Vector3(1.2f, 0.9f, 0.4f), false).transform;
-		GameObject hoop = Box(Build.Node("HoopTrigger", board, Hoop - Board), "HoopTrigger", new Vector3(0.5f, 0.3f, 0.5f), true);
+		GameObject hoop = Box(Build.Node("HoopTrigger", board, Hoop - Board), "HoopTrigger", new Vector3(0.56f, 0.3f, 0.56f), true);
 		hoop.AddComponent<ScoreDetector>();
-		Box(Build.Node("RimFront", board, Hoop - Board + new Vector3(0, 0.15f, -0.25f)), "Rim", new Vector3(0.5f, 0.06f, 0.06f), false);
-		Box(Build.Node("RimLeft", board, Hoop - Board + new Vector3(-0.25f, 0.15f, 0)), "Rim", new Vector3(0.06f, 0.06f, 0.5f), false);
-		Box(Build.Node("RimRight", board, Hoop - Board + new Vector3(0.25f, 0.15f, 0)), "Rim", new Vector3(0.06f, 0.06f, 0.5f), false);
+		Box(Build.Node("RimFront", board, Hoop - Board + new Vector3(0, 0.15f, -0.27f)), "Rim", new Vector3(0.56f, 0.14f, 0.08f), false);
+		Box(Build.Node("RimLeft", board, Hoop - Board + new Vector3(-0.3f, 0.15f, 0)), "Rim", new Vector3(0.08f, 0.14f, 0.56f), false);
+		Box(Build.Node("RimRight", board, Hoop - Board + new Vector3(0.3f, 0.15f, 0)), "Rim", new Vector3(0.08f, 0.14f, 0.56f), false);
 		Box(Build.Node("FrameLeft", t, new Vector3(-1.6f, 1.5f, 3)), "Frame", new Vector3(0.1f, 3, 6), false);
 		Box(Build.Node("FrameRight", t, new Vector3(1.6f, 1.5f, 3)), "Frame", new Vector3(0.1f, 3, 6), false);
 		Box(Build.Node("RegisterShotTrigger", t, new Vector3(0, 0.6f, 5)), "RegisterShotTrigger", new Vector3(6, 0.4f, 6), true);

@@ -113,6 +113,7 @@ public static partial class Scenes
 			GameObject root = Build.UI("AwardDialog");
 			AwardDialogModel model = Build.UI("Award", root.transform).AddComponent<AwardDialogModel>();
 			Build.Set(model, "isOverlay", true);
+			Build.Set(model, "keepInStack", false);
 			Build.Set(model, "_cardPrefab", EngineHost.BuildPrefab("UI/AwardCard", () => ItemCard(null).gameObject));
 			GameObject view = Build.UI("AwardView", root.transform);
 			Build.Add<AwardDialogView>(view, "_observedModel", model, "_aspectContainer", Build.UI("Content", view.transform).AddComponent<AspectRatioFitter>());

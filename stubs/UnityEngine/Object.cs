@@ -75,7 +75,7 @@ namespace UnityEngine
 				foreach(FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					bool serialized = f.IsPublic || f.IsDefined(typeof(SerializeField)) || t.Assembly == typeof(Object).Assembly || !component;
-					if(serialized && !f.IsNotSerialized && !f.IsInitOnly)
+					if(serialized && !f.IsDefined(typeof(NonSerializedAttribute)) && !f.IsInitOnly)
 						f.SetValue(to, CloneValue(f.GetValue(from), map));
 				}
 		}
