@@ -67,6 +67,7 @@ public class Game : MonoBehaviour
     public void Reset()
     {
         MainModel.instance.PauseGame( false );
+        TaskManager.instance.Reset();
         _cabinet.Reset();
         gameStarted = false;
         _timeRunningOut = false;

@@ -240,4 +240,18 @@ public class GameJobsTests : IDisposable
 		Assert.Equal(0.66, SaveLoadManager.instance.LoadAchievementProgress(4)[0], 6);
 		Assert.Equal(0.4, SaveLoadManager.instance.LoadAchievementProgress(5)[0], 6);
 	}
+
+	[Fact]
+	public void SingleGameProgressStartsOverWithEachGame()
+	{
+		Play();
+		Throw();
+		Throw();
+		AchievementData streak = TaskManager.instance.achievementData.First(a => a.id == 3);
+		Assert.True(streak.GetNormalizedProgress() > 0);
+		WaitForGameOver();
+		while(host.Tap("Continue")) { }
+		Assert.True(host.Tap("PlayAgain"));
+		Assert.Equal(0, streak.GetNormalizedProgress());
+	}
 }
