@@ -21,12 +21,12 @@ public static partial class Scenes
 
 		Transform canvas = Build.UI("Canvas").transform;
 		UITweenable panel = Build.Add<UITweenRectTransform>(Build.UI("UI_Panel_Active_Trans", canvas));
-		var hud = Screen<HUDModel, HUDView>("HUD", canvas);
-		Build.Set(hud.model, "_isStartScreen", true);
-		Build.Set(hud.model, "overrideBackButton", true);
-		Build.Set(hud.view.GetComponent<HUDView>(), "_btnPause", Build.Button("Pause", hud.view, hud.model.PauseGame, "Pause"));
-		GameObject icons = Build.UI("BallIndicator", hud.view);
-		Build.Set(hud.model, "_ballIndicator", Build.Add<BallIndicator>(icons, "_indicatorIcons", Enumerable.Range(1, 8).Select(i => Build.Image("Ball" + i, icons.transform)).ToArray(),
+		Transform hudPanel = Screen("HUD", canvas, out HUDModel hud, out HUDView hudView, false);
+		Build.Set(hud, "_isStartScreen", true);
+		Build.Set(hud, "overrideBackButton", true);
+		Build.Set(hudView, "_btnPause", Build.Button("Pause", hudPanel, hud.PauseGame, "Pause"));
+		GameObject icons = Build.UI("BallIndicator", hudPanel);
+		Build.Set(hud, "_ballIndicator", Build.Add<BallIndicator>(icons, "_indicatorIcons", Enumerable.Range(1, 8).Select(i => Build.Image("Ball" + i, icons.transform)).ToArray(),
 			"_availableColor", Color.white, "_unavailableColor", new Color(0.3f, 0.3f, 0.3f)));
 
 		GameObject hud3D = Build.UI("HUD3D"), start = Build.UI("GameStart", hud3D.transform), active = Build.UI("GameActive", hud3D.transform);
@@ -36,26 +36,25 @@ public static partial class Scenes
 		Build.Label("TimeCaption", active.transform, "Time");
 		Build.Add<HUD3DView>(hud3D, "_gameStartRoot", start, "_gameActiveRoot", active, "_txtScore", score, "_txtRoundStatus", Build.Label("Time", active.transform));
 
-		var over = Screen<GameOverModel, GameOverView>("GameOver", canvas);
-		Build.Label("Title", over.view, "Game Over");
-		Build.Label("ScoreCaption", over.view, "Score");
-		Text overScore = Build.Label("Score", over.view);
-		Build.Label("CurrencyCaption", over.view, "Coins");
-		GameOverView overView = over.view.GetComponent<GameOverView>();
+		Transform overPanel = Screen("GameOver", canvas, out GameOverModel _, out GameOverView overView, false);
+		Build.Label("Title", overPanel, "Game Over");
+		Build.Label("ScoreCaption", overPanel, "Score");
+		Text overScore = Build.Label("Score", overPanel);
+		Build.Label("CurrencyCaption", overPanel, "Coins");
 		Build.Set(overView, "_txtScore", overScore);
-		Build.Set(overView, "_txtCurrency", Build.Label("Currency", over.view));
-		Build.Set(overView, "_btnPlayAgain", Build.Button("PlayAgain", over.view, null, "Play again"));
-		Build.Set(overView, "_btnMainMenu", Build.Button("MainMenu", over.view, null, "Main menu"));
+		Build.Set(overView, "_txtCurrency", Build.Label("Currency", overPanel));
+		Build.Set(overView, "_btnPlayAgain", Build.Button("PlayAgain", overPanel, null, "Play again"));
+		Build.Set(overView, "_btnMainMenu", Build.Button("MainMenu", overPanel, null, "Main menu"));
 
-		var pause = Screen<PauseModel, PauseView>("Pause", canvas);
+		Transform pausePanel = Screen("Pause", canvas, out PauseModel pause, out PauseView pauseView, false);
 		// The pause panel slides in, as the game over panel does (its wait in scaled time holds while paused).
-		Build.Set(pause.model, "_onActivateMoveableItems", new List<MoveableUIItem> { new MoveableUIItem(pause.model.gameObject, panel, 0.2f, true) });
-		Build.Label("Title", pause.view, "Paused");
-		Build.Set(pause.view.GetComponent<PauseView>(), "_musicSlider", Build.Slider("MusicVolume", pause.view, pause.model.SetMusicVolume));
-		Build.Set(pause.view.GetComponent<PauseView>(), "_soundSlider", Build.Slider("SoundVolume", pause.view, pause.model.SetSoundVolume));
-		Build.Button("Resume", pause.view, pause.model.Resume, "Resume");
-		Build.Button("Restart", pause.view, pause.model.Restart, "Restart");
-		Build.Button("Quit", pause.view, pause.model.QuitToTitle, "Quit");
+		Build.Set(pause, "_onActivateMoveableItems", new List<MoveableUIItem> { new MoveableUIItem(pause.gameObject, panel, 0.2f, true) });
+		Build.Label("Title", pausePanel, "Paused");
+		Build.Set(pauseView, "_musicSlider", Build.Slider("MusicVolume", pausePanel, pause.SetMusicVolume));
+		Build.Set(pauseView, "_soundSlider", Build.Slider("SoundVolume", pausePanel, pause.SetSoundVolume));
+		Build.Button("Resume", pausePanel, pause.Resume, "Resume");
+		Build.Button("Restart", pausePanel, pause.Restart, "Restart");
+		Build.Button("Quit", pausePanel, pause.QuitToTitle, "Quit");
 	}
 
 	static void GamePrefabs()

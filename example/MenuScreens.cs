@@ -10,21 +10,21 @@ public static partial class Scenes
 	{
 		GameObject cardPrefab = (GameObject) Resources.Load("UI/Cards/CollectableCard"), itemPrefab = (GameObject) Resources.Load("UI/Cards/PurchasableItem");
 
-		Transform view = MenuScreen("CabinetSelect", canvas, out CabinetSelectModel cabinetSelect, out CabinetSelectView _);
+		Transform view = Screen("CabinetSelect", canvas, out CabinetSelectModel cabinetSelect, out CabinetSelectView _);
 		Build.Label("Title", view, "Cabinets");
 		Build.Set(cabinetSelect, "_cabinetScrollComponent", List("CabinetList", view, itemPrefab));
 		Build.Set(cabinetSelect, "_cabinetUIParent", Build.Node("CabinetStage", view).transform);
 
-		view = MenuScreen("ModeSelect", canvas, out ModeSelectModel modeSelect, out ModeSelectView _);
+		view = Screen("ModeSelect", canvas, out ModeSelectModel modeSelect, out ModeSelectView _);
 		Build.Label("Title", view, "Modes");
 		Build.Set(modeSelect, "_modeScrollComponent", List("ModeList", view, itemPrefab));
 
-		view = MenuScreen("LayoutSelect", canvas, out LayoutSelectModel layoutSelect, out LayoutSelectView _);
+		view = Screen("LayoutSelect", canvas, out LayoutSelectModel layoutSelect, out LayoutSelectView _);
 		Build.Label("Title", view, "Layouts");
 		Build.Set(layoutSelect, "_layoutScrollComponent", List("LayoutList", view, itemPrefab));
 		Build.Set(layoutSelect, "_layoutGeoParent", Build.Node("LayoutStage", view).transform);
 
-		view = MenuScreen("BallSelect", canvas, out BallSelectModel ballSelect, out BallSelectView _);
+		view = Screen("BallSelect", canvas, out BallSelectModel ballSelect, out BallSelectView _);
 		Build.Label("Title", view, "Balls");
 		Build.Set(ballSelect, "_ballScrollComponent", List("BallList", view, cardPrefab));
 		Build.Set(ballSelect, "_ballGeoParent", Build.Node("BallStage", view).transform);
@@ -32,7 +32,7 @@ public static partial class Scenes
 		Build.Set(ballSelect, "_sellButton", Colored("Sell", view, ballSelect.SellSelectedBall));
 		Build.Button("Modify", view, ballSelect.ModifySelectedBall, "Modify");
 
-		view = MenuScreen("Modify", canvas, out ModifyModel modify, out ModifyView _, false);
+		view = Screen("Modify", canvas, out ModifyModel modify, out ModifyView _, false);
 		Build.Label("Title", view, "Modify");
 		Build.Set(modify, "_selectedItemWindow", SelectedWindow("SelectedBall", view));
 		Build.Set(modify, "_itemStatWindow", StatWindow("BallStats", view));
@@ -40,7 +40,7 @@ public static partial class Scenes
 		Build.Set(modify, "_removeModsButton", Colored("Clear", view, modify.ClearMods));
 		Build.Set(modify, "_applyModsButton", Colored("Apply", view, modify.PreviousScreen));
 
-		view = MenuScreen("Inventory", canvas, out InventoryModel inventory, out InventoryView _);
+		view = Screen("Inventory", canvas, out InventoryModel inventory, out InventoryView _);
 		Build.Label("Title", view, "Inventory");
 		Build.Set(inventory, "_itemScrollComponent", List("ItemList", view, cardPrefab));
 		Build.Set(inventory, "_selectedItemWindow", SelectedWindow("SelectedItem", view));
@@ -49,7 +49,7 @@ public static partial class Scenes
 		Build.Set(inventory, "_fuseButton", Colored("Fuse", view, inventory.FuseButtonClicked));
 		Build.Set(inventory, "_fuseSelectedButton", Colored("FuseSelected", view, inventory.FuseSelectedItems));
 
-		view = MenuScreen("Store", canvas, out StoreModel store, out StoreView _);
+		view = Screen("Store", canvas, out StoreModel store, out StoreView _);
 		Build.Label("Title", view, "Store");
 		GameObject premium = Build.UI("PremiumItems", view), packs = Build.UI("CardPacks", view);
 		TabWindowGroup tabs = Build.Add<TabWindowGroup>(Build.UI("Tabs", view), "_activeColor", Color.white, "_inactiveColor", Globals.GREY_BACKGROUND, "_tabWindows", new[] { premium, packs });
@@ -63,13 +63,13 @@ public static partial class Scenes
 		Build.Set(store, "_freeCurrencyButton", Build.Add<FreeCurrencyButton>(free.gameObject, "_lbl_Caption", Build.Label("Caption", free.transform), "_lbl_CurrencyLabel", Build.Label("FreeCoinsAmount", view)));
 		Build.Set(store, "_globalClickShield", Build.UI("ClickShield", view));
 
-		view = MenuScreen("StorePurchase", canvas, out StorePurchaseModel purchase, out StorePurchaseView purchaseView);
+		view = Screen("StorePurchase", canvas, out StorePurchaseModel purchase, out StorePurchaseView purchaseView);
 		purchase.isOverlay = true;
 		Build.Set(purchaseView, "_premiumWindow", Window("PremiumWindow", view));
 		Build.Set(purchaseView, "_packWindow", Window("PackWindow", view));
 		Build.Set(purchase, "_purchaseButton", Colored("Buy", view, null));
 
-		view = MenuScreen("OpenPack", canvas, out OpenPackModel openPack, out OpenPackView _, false);
+		view = Screen("OpenPack", canvas, out OpenPackModel openPack, out OpenPackView _, false);
 		openPack.isOverlay = true;
 		GameObject anim = Build.UI("PackAnimation", view);
 		Build.Add<Animation>(anim).AddClip(Clip("PackOpen_anim", 1f, (1f, "TriggerEvent")), "PackOpen_anim");
@@ -81,13 +81,13 @@ public static partial class Scenes
 		Build.Set(openPack, "_packPrefab", Resources.Load<CardPack>("UI/CardPack"));
 		Build.Set(openPack, "_cardPrefab", cardPrefab.GetComponent<CollectableSelectableItem>());
 
-		view = MenuScreen("Locked", canvas, out LockedModel locked, out LockedView lockedView, false);
+		view = Screen("Locked", canvas, out LockedModel locked, out LockedView lockedView, false);
 		locked.isOverlay = true; locked.keepInStack = false;
 		Build.Label("Title", view, "Locked");
 		Build.Set(lockedView, "_lbl_cost", Build.Label("Cost", view));
 		Build.Set(locked, "_unlockButton", Colored("Unlock", view, locked.UnlockButtonClicked));
 
-		view = MenuScreen("CurrencyTab", canvas, out CurrencyTabModel currencyTab, out CurrencyTabView currencyView, false);
+		view = Screen("CurrencyTab", canvas, out CurrencyTabModel currencyTab, out CurrencyTabView currencyView, false);
 		currencyTab.isOverlay = true; currencyTab.keepInStack = false;
 		Build.Label("Title", view, "Coins");
 		Build.Set(currencyView, "_lbl_currency", Build.Label("Coins", view));
@@ -106,14 +106,6 @@ public static partial class Scenes
 	}
 
 	/// <summary>A screen: its model on an always-active object, its view a child panel (the store finds its tab group among its children).</summary>
-	static Transform MenuScreen<M, V>(string name, Transform canvas, out M model, out V view, bool back = true) where M : ScreenBaseModel where V : ScreenBaseView
-	{
-		model = Build.UI(name, canvas).AddComponent<M>();
-		view = Build.Add<V>(Build.UI(name + "View", model.transform), "_observedModel", model);
-		if(back) Build.Button("Back", view.transform, model.PreviousScreen, "Back");
-		return view.transform;
-	}
-
 	static ScrollableItemSelectionModel List(string name, Transform parent, GameObject prefab)
 	{
 		GameObject list = Build.UI(name, parent), content = Build.UI("Content", list.transform);

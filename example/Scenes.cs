@@ -35,55 +35,51 @@ public static partial class Scenes
 		Build.Label("Title", root.transform, "Loading");
 	}
 
-	/// <summary>A screen: its model on an object that stays active, its view on a panel of its own.</summary>
-	public static (TModel model, Transform view) Screen<TModel, TView>(string name, Transform canvas, params object[] viewFields)
-		where TModel : ScreenBaseModel where TView : ScreenBaseView
+	/// <summary>A screen: its model on an object that stays active, its view on a panel under it, with a Back button unless told.</summary>
+	public static Transform Screen<M, V>(string name, Transform canvas, out M model, out V view, bool back = true) where M : ScreenBaseModel where V : ScreenBaseView
 	{
-		TModel model = Build.UI(name, canvas).AddComponent<TModel>();
-		GameObject view = Build.UI(name + "View", canvas);
-		Build.Set(Build.Add<TView>(view, viewFields), "_observedModel", model);
-		return (model, view.transform);
+		model = Build.UI(name, canvas).AddComponent<M>();
+		view = Build.Add<V>(Build.UI(name + "View", model.transform), "_observedModel", model);
+		if(back) Build.Button("Back", view.transform, model.PreviousScreen, "Back");
+		return view.transform;
 	}
 
 	static void Title()
 	{
 		Transform canvas = Build.UI("Canvas").transform;
 		Build.Add<Camera>(Build.Node("Main Camera"));
-		Screen<TitleModel, TitleView>("Title", canvas);
+		Screen("Title", canvas, out TitleModel _, out TitleView _, false);
 
-		var menu = Screen<MainMenuModel, MainMenuView>("MainMenu", canvas);
-		Build.Set(menu.model, "_isStartScreen", true);
-		Build.Set(menu.model, "overrideBackButton", true);
-		Build.Button("Play", menu.view, menu.model.Play, "Play");
-		GameObject popup = Build.UI("SocialPopup", menu.view, false);
-		PopupButton social = Build.Add<PopupButton>(Build.UI("SocialButtons", menu.view), "_popupTransform", popup.transform);
-		Build.Button("Social", menu.view, social.TogglePopup, "Social");
-		Text signIn = Build.Button("SignIn", popup.transform, menu.model.HandleSignIn).gameObject.AddComponent<Text>();
-		Build.Button("Leaderboards", popup.transform, menu.model.ShowLeaderboards, "Leaderboards");
-		Build.Button("Achievements", popup.transform, menu.model.ShowAchievements, "Achievements");
-		Build.Set(menu.model, "_lbl_signInLabel", signIn);
-		Build.Set(menu.model, "_socialButtons", social);
+		Transform menuView = Screen("MainMenu", canvas, out MainMenuModel menu, out MainMenuView _, false);
+		Build.Set(menu, "_isStartScreen", true);
+		Build.Set(menu, "overrideBackButton", true);
+		Build.Button("Play", menuView, menu.Play, "Play");
+		GameObject popup = Build.UI("SocialPopup", menuView, false);
+		PopupButton social = Build.Add<PopupButton>(Build.UI("SocialButtons", menuView), "_popupTransform", popup.transform);
+		Build.Button("Social", menuView, social.TogglePopup, "Social");
+		Text signIn = Build.Button("SignIn", popup.transform, menu.HandleSignIn).gameObject.AddComponent<Text>();
+		Build.Button("Leaderboards", popup.transform, menu.ShowLeaderboards, "Leaderboards");
+		Build.Button("Achievements", popup.transform, menu.ShowAchievements, "Achievements");
+		Build.Set(menu, "_lbl_signInLabel", signIn);
+		Build.Set(menu, "_socialButtons", social);
 
-		var options = Screen<OptionsModel, OptionsView>("Options", canvas);
-		Build.Set(options.view.GetComponent<OptionsView>(), "_musicSlider", Build.Slider("MusicVolume", options.view, options.model.SetMusicVolume));
-		Build.Set(options.view.GetComponent<OptionsView>(), "_soundSlider", Build.Slider("SoundVolume", options.view, options.model.SetSoundVolume));
-		Build.Button("Options", menu.view, () => options.model.ShowScreen(), "Options");
-		Build.Button("Back", options.view, options.model.PreviousScreen, "Back");
+		Transform optionsPanel = Screen("Options", canvas, out OptionsModel options, out OptionsView optionsView);
+		Build.Set(optionsView, "_musicSlider", Build.Slider("MusicVolume", optionsPanel, options.SetMusicVolume));
+		Build.Set(optionsView, "_soundSlider", Build.Slider("SoundVolume", optionsPanel, options.SetSoundVolume));
+		Build.Button("Options", menuView, () => options.ShowScreen(), "Options");
 
-		var credits = Screen<CreditsModel, CreditsView>("Credits", canvas);
-		GameObject contents = Build.UI("Contents", credits.view);
+		Transform creditsPanel = Screen("Credits", canvas, out CreditsModel credits, out CreditsView creditsView);
+		GameObject contents = Build.UI("Contents", creditsPanel);
 		Build.Label("CreditsText", contents.transform, LocalizationManager.GetLocalizedString(LocalizationManager.CREDITS_STING_ID));
-		Build.Set(credits.view.GetComponent<CreditsView>(), "_contents", contents.transform);
-		Build.Set(credits.view.GetComponent<CreditsView>(), "_scrollSpeed", 40f);
-		Build.Button("Credits", options.view, () => credits.model.ShowScreen(), "Credits");
-		Build.Button("Back", credits.view, credits.model.PreviousScreen, "Back");
+		Build.Set(creditsView, "_contents", contents.transform);
+		Build.Set(creditsView, "_scrollSpeed", 40f);
+		Build.Button("Credits", optionsPanel, () => credits.ShowScreen(), "Credits");
 
-		var instructions = Screen<InstructionsModel, InstructionsView>("Instructions", canvas);
-		Build.Set(instructions.model, "_cardItem", ItemCard(instructions.view));
-		Build.Button("Instructions", options.view, () => instructions.model.ShowScreen(), "Instructions");
-		Build.Button("Back", instructions.view, instructions.model.PreviousScreen, "Back");
+		Transform instructionsPanel = Screen("Instructions", canvas, out InstructionsModel instructions, out InstructionsView _);
+		Build.Set(instructions, "_cardItem", ItemCard(instructionsPanel));
+		Build.Button("Instructions", optionsPanel, () => instructions.ShowScreen(), "Instructions");
 
-		MenuScreens(canvas, menu.view);
+		MenuScreens(canvas, menuView);
 	}
 
 	/// <summary>A button with a ColoredButton caption, as the dialogs use.</summary>

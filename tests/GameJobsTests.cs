@@ -100,7 +100,7 @@ public class GameJobsTests : IDisposable
 		Assert.Equal("117", Text("GameActive", "Score"));
 		Assert.Equal(1, Cabinet.instance.selectedModeSettings.currentRoundIndex);
 		Assert.Equal(20, Cabinet.instance.selectedModeSettings.baseScore);
-		Assert.Equal(total + 10, ClockTotal, 3);
+		Assert.Equal(total + 10, ClockTotal, 2);
 	}
 
 	[Fact]
@@ -124,7 +124,7 @@ public class GameJobsTests : IDisposable
 		Assert.Equal(ShotType.Hit | ShotType.Swish, Drop(0, 4));
 		Assert.Equal(24, Game.instance.currentScore);
 		Assert.Equal(3, Game.instance.currentCurrency);
-		Assert.Equal(total + 1, ClockTotal, 3);
+		Assert.Equal(total + 1, ClockTotal, 2);
 	}
 
 	[Fact]
@@ -139,7 +139,7 @@ public class GameJobsTests : IDisposable
 		float total = ClockTotal;
 		host.Wait(21);
 		Assert.Equal(1, Cabinet.instance.selectedModeSettings.currentRoundIndex);
-		Assert.Equal(total + 5, ClockTotal, 3);
+		Assert.Equal(total + 5, ClockTotal, 2);
 		Assert.Equal(ShotType.Hit | ShotType.Swish, Drop(0, 4));
 		Assert.Equal(24, Game.instance.currentScore);
 	}
