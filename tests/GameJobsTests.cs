@@ -14,7 +14,11 @@ public class GameJobsTests : IDisposable
 	readonly List<int> points = new List<int>(), ballsLeft = new List<int>();
 	Host host;
 
-	public GameJobsTests() { Environment.SetEnvironmentVariable(Application.DataPathVariable, folder); }
+	public GameJobsTests()
+	{
+		Environment.SetEnvironmentVariable(Application.DataPathVariable, folder);
+		Environment.SetEnvironmentVariable("WWW_HOST", "127.0.0.1:1");
+	}
 
 	public void Dispose()
 	{
