@@ -105,7 +105,7 @@ public static partial class Scenes
 		Build.Button("Store", mainMenuView, store.ShowScreen, "Store");
 	}
 
-	/// <summary>A screen: its model on an always-active object, its view a child panel (the store finds its tab group among its children).</summary>
+	/// <summary>A scrolling list whose items the model makes from the prefab.</summary>
 	static ScrollableItemSelectionModel List(string name, Transform parent, GameObject prefab)
 	{
 		GameObject list = Build.UI(name, parent), content = Build.UI("Content", list.transform);

@@ -82,14 +82,6 @@ public static partial class Scenes
 		MenuScreens(canvas, menuView);
 	}
 
-	/// <summary>A button with a ColoredButton caption, as the dialogs use.</summary>
-	static ColoredButton DialogButton(string name, Transform parent, UnityEngine.Events.UnityAction onClick)
-	{
-		Button button = Build.Button(name, parent, onClick);
-		Text caption = Build.Label("Caption", button.transform);
-		return Build.Add<ColoredButton>(button.gameObject, "_lbl_caption", caption, "_foregroundGraphics", new Graphic[] { caption }, "_backgroundGraphics", new Graphic[] { button.GetComponent<Image>() });
-	}
-
 	static void DialogPrefabs()
 	{
 		EngineHost.BuildPrefab("UI/CustomDialog", () =>
@@ -101,7 +93,7 @@ public static partial class Scenes
 			Build.Add<ConfirmDialogView>(view, "_observedModel", model,
 				"_titleLabel", Build.Label("Title", view.transform), "_descriptionLabel", Build.Label("Description", view.transform),
 				"_windowBorder", Build.Image("Border", view.transform), "_windowBackround", Build.Image("Background", view.transform),
-				"_confirmButton", DialogButton("OK", view.transform, model.OnClickOK), "_cancelButton", DialogButton("Cancel", view.transform, model.OnClickCancel));
+				"_confirmButton", Colored("OK", view.transform, model.OnClickOK), "_cancelButton", Colored("Cancel", view.transform, model.OnClickCancel));
 			return root;
 		});
 		EngineHost.BuildPrefab("UI/AwardDialog", () =>

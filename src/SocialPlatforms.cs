@@ -63,7 +63,4 @@ public class SocialPlatforms : MonoBehaviour
 		if(onSignInStatusChangedEvent != null)
 			onSignInStatusChangedEvent(signedIn);
 	}
-
-	// Listeners belong to this run of the platform; a new instance starts with none.
-	void OnDestroy() { onSignInStatusChangedEvent = null; }
 }

@@ -49,7 +49,7 @@ namespace UnityEngine
 			foreach(GameObject go in objects.ToList()) DestroyNow(go, false);
 			objects.Clear(); routines.Clear(); prefabs.Clear(); scenes.Clear(); destroyQueue.Clear();
 			pendingScene = -1; pendingOperation = null; quitRequested = false;
-			Time.Reset(); Input.Reset(); PlayerPrefs.Reload(); Physics.Reset();
+			Time.Reset(); Input.Reset(); PlayerPrefs.Reload();
 		}
 
 		public static void RegisterScene(int buildIndex, Action builder) { scenes[buildIndex] = builder; }

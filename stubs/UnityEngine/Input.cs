@@ -74,8 +74,6 @@ namespace UnityEngine
 		public static Vector3 gravity { get { return new Vector3(0, -9.81f, 0); } }
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = default; return false; }
 
-		internal static void Reset() { }
-
 		internal static void Simulate(float dt)
 		{
 			if(dt <= 0) return;

@@ -49,7 +49,7 @@ namespace UnityEngine
 	{
 		internal AnimationClip clip;
 		internal bool playing;
-		public float time;
+		internal float time;
 		public float speed { get; set; } = 1;
 		public float normalizedTime { get { return clip.length > 0 ? time / clip.length : 1; } set { time = value * clip.length; } }
 	}

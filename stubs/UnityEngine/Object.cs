@@ -137,9 +137,6 @@ namespace UnityEngine
 
 namespace UnityEngine.Serialization
 {
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class FormerlySerializedAsAttribute : Attribute
-	{
-		public FormerlySerializedAsAttribute(string oldName) { }
-	}
+	/// <summary>The game names this namespace and nothing in it.</summary>
+	internal sealed class NamespaceMarker { }
 }

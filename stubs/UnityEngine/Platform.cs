@@ -17,7 +17,7 @@ namespace UnityEngine
 		public static float deltaTime { get; private set; }
 		public static float time { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
-		public static int frameCount { get; private set; }
+		internal static int frameCount { get; private set; }
 		public static float timeScale { get { return _timeScale; } set { _timeScale = Math.Max(0, value); } }
 
 		internal static void Advance(float seconds)
@@ -52,7 +52,7 @@ namespace UnityEngine
 			{
 				string path = Environment.GetEnvironmentVariable(DataPathVariable);
 				if(string.IsNullOrEmpty(path))
-					path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "BasketballArcade");
+					path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "UnityStandIn");
 				Directory.CreateDirectory(path);
 				return path;
 			}
@@ -103,7 +103,7 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static bool isDebugBuild { get { return true; } }
-		public static void Log(object message) { Console.Error.WriteLine(message); }
+		internal static void Log(object message) { Console.Error.WriteLine(message); }
 		public static void LogException(Exception exception) { Console.Error.WriteLine(exception); }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }

@@ -31,7 +31,7 @@ namespace UnityEngine
 			catch(Exception) { return ""; }
 		}
 
-		public bool isDone { get { return request.IsCompleted; } }
+		internal bool isDone { get { return request.IsCompleted; } }
 		public string text { get { return request.Result; } }
 	}
 }

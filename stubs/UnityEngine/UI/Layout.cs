@@ -31,6 +31,6 @@ namespace UnityEngine.UI {
 	public class LayoutElement : MonoBehaviour {
 		[SerializeField] float _minHeight = -1f;
 
-		public virtual float minHeight { get { return _minHeight; } set { _minHeight = value; } }
+		public virtual float minHeight { get { return _minHeight; } }
 	}
 }

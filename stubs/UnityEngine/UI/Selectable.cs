@@ -11,7 +11,7 @@ namespace UnityEngine.UI {
 
 		[SerializeField] ButtonClickedEvent _onClick = new ButtonClickedEvent();
 
-		public ButtonClickedEvent onClick { get { return _onClick; } set { _onClick = value; } }
+		public ButtonClickedEvent onClick { get { return _onClick; } }
 
 		// A tap: clicks only an active, enabled, interactable button.
 		public void Press() {
@@ -26,23 +26,22 @@ namespace UnityEngine.UI {
 	public class Scrollbar : Selectable {}
 
 	public class Slider : Selectable {
-		public enum Direction { LeftToRight, RightToLeft, BottomToTop, TopToBottom }
+		public enum Direction { LeftToRight }
 
 		[System.Serializable] public class SliderEvent : Events.UnityEvent<float> {}
 
-		[SerializeField] Direction _direction;
 		[SerializeField] float _minValue;
 		[SerializeField] float _maxValue = 1f;
 		[SerializeField] bool _wholeNumbers;
 		[SerializeField] float _value;
 		[SerializeField] SliderEvent _onValueChanged = new SliderEvent();
 
-		public Direction direction { get { return _direction; } set { _direction = value; } }
+		public Direction direction { get { return Direction.LeftToRight; } }
 		public float minValue { get { return _minValue; } set { _minValue = value; Set(_value); } }
 		public float maxValue { get { return _maxValue; } set { _maxValue = value; Set(_value); } }
 		public bool wholeNumbers { get { return _wholeNumbers; } set { _wholeNumbers = value; Set(_value); } }
 		public virtual float value { get { return _wholeNumbers ? (float)System.Math.Round(_value) : _value; } set { Set(value); } }
-		public SliderEvent onValueChanged { get { return _onValueChanged; } set { _onValueChanged = value; } }
+		public SliderEvent onValueChanged { get { return _onValueChanged; } }
 
 		void Set(float input) {
 			float v = input < _minValue ? _minValue : input > _maxValue ? _maxValue : input;
