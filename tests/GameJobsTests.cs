@@ -7,30 +7,15 @@ using UnityEngine.UI;
 using Xunit;
 
 // Issue 5's jobs: play a round, game over, pause, achievements; and the scoring rules they rest on.
-public class GameJobsTests : IDisposable
+public class GameJobsTests : HostTest
 {
-	readonly string folder = Directory.CreateTempSubdirectory("game").FullName;
 	readonly List<ShotType> shots = new List<ShotType>();
 	readonly List<int> points = new List<int>(), ballsLeft = new List<int>();
-	Host host;
-
-	public GameJobsTests()
-	{
-		Environment.SetEnvironmentVariable(Application.DataPathVariable, folder);
-		Environment.SetEnvironmentVariable("WWW_HOST", "127.0.0.1:1");
-	}
-
-	public void Dispose()
-	{
-		EngineHost.Reset();
-		Directory.Delete(folder, true);
-	}
 
 	/// <summary>A new run: boots, lets setup choose, taps Play and waits for the round to start.</summary>
 	void Play(Action setup = null)
 	{
-		host = new Host();
-		host.Boot();
+		Boot();
 		setup?.Invoke();
 		Assert.True(host.Tap("Play"));
 		for(int i = 0; i < 50 && !Game.instance.gameStarted; i++) host.Wait(0.1f);
@@ -167,7 +152,7 @@ public class GameJobsTests : IDisposable
 		finally { Console.SetOut(console); }
 		foreach(string board in new[] { "lb_static_score 12", "lb_static_currency 2", "lb_total_score 12", "lb_total_currency 2" }) Assert.Contains(board, shown.ToString());
 
-		while(host.Tap("Continue")) { }
+		for(int i = 0; i < 10 && host.Tap("Continue"); i++) { }
 		Assert.True(host.Tap("PlayAgain"));
 		Assert.DoesNotContain("GameOverView", host.Describe());
 		Assert.True(Game.instance.gameStarted);
@@ -178,8 +163,7 @@ public class GameJobsTests : IDisposable
 		Assert.True(host.Tap("MainMenu"));
 		Assert.True(MainMenuModel.instance._isActive);
 
-		host = new Host();
-		host.Boot();
+		Boot();
 		Assert.Equal((coins + 2, 2L, 12L, 2L), (SaveLoadManager.instance.currency, SaveLoadManager.instance.totalCurrency, SaveLoadManager.instance.totalScore, SaveLoadManager.instance.gamesPlayed));
 	}
 
@@ -254,7 +238,7 @@ public class GameJobsTests : IDisposable
 		AchievementData streak = TaskManager.instance.achievementData.First(a => a.id == 3);
 		Assert.True(streak.GetNormalizedProgress() > 0);
 		WaitForGameOver();
-		while(host.Tap("Continue")) { }
+		for(int i = 0; i < 10 && host.Tap("Continue"); i++) { }
 		Assert.True(host.Tap("PlayAgain"));
 		Assert.Equal(0, streak.GetNormalizedProgress());
 	}

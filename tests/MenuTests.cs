@@ -8,32 +8,8 @@ using UnityEngine;
 using Xunit;
 
 // Issue 3's jobs: boot, navigation, options, credits and instructions, sign-in, tester rewards.
-public class MenuTests : IDisposable
+public class MenuTests : HostTest
 {
-	readonly string folder = Directory.CreateTempSubdirectory("menu").FullName;
-	Host host;
-
-	public MenuTests()
-	{
-		Environment.SetEnvironmentVariable(Application.DataPathVariable, folder);
-		Environment.SetEnvironmentVariable("WWW_HOST", "127.0.0.1:1");
-	}
-
-	public void Dispose()
-	{
-		Environment.SetEnvironmentVariable("WWW_HOST", null);
-		EngineHost.Reset();
-		Directory.Delete(folder, true);
-	}
-
-	void Boot()
-	{
-		host = new Host();
-		host.Boot();
-	}
-
-	void Tap(params string[] names) { foreach(string name in names) Assert.True(host.Tap(name), name); }
-
 	[Fact]
 	public void BootShowsLoadingThenLocalizedMainMenuAndKeepsTheDefaultBall()
 	{
@@ -139,7 +115,10 @@ public class MenuTests : IDisposable
 	public void TesterBallIsGivenOnceToAListedPlayer(string testers, bool rewarded)
 	{
 		using var server = new HttpListener();
-		int port = 20000 + Environment.ProcessId % 20000;
+		var probe = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint) probe.LocalEndpoint).Port;
+		probe.Stop();
 		server.Prefixes.Add($"http://127.0.0.1:{port}/");
 		server.Start();
 		Environment.SetEnvironmentVariable("WWW_HOST", $"127.0.0.1:{port}");

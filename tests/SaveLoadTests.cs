@@ -3,20 +3,9 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
-public class SaveLoadTests : IDisposable
+public class SaveLoadTests : HostTest
 {
-	readonly string folder = Directory.CreateTempSubdirectory("saveload").FullName;
 	string SaveFile { get { return Path.Combine(folder, SaveLoad.SAVE_LOAD_FILENAME); } }
-
-	public SaveLoadTests()
-	{
-		Environment.SetEnvironmentVariable(Application.DataPathVariable, folder);
-		EngineHost.Reset();
-	}
-
-	public void Dispose() { Directory.Delete(folder, true); }
 
 	static SaveLoadManager NewManager()
 	{

@@ -6,38 +6,16 @@ using UnityEngine.UI;
 using Xunit;
 
 // Issue 4's collection and store jobs, each from the main menu through the example's title scene.
-public class StoreJobsTests : IDisposable
+public class StoreJobsTests : HostTest
 {
-	readonly string folder = Directory.CreateTempSubdirectory("storejobs").FullName;
-	Host host;
-
-	readonly string wwwHost = Environment.GetEnvironmentVariable("WWW_HOST");
-
-	// The testers list is fetched from a closed local port, so that boot does not wait on the network.
-	public StoreJobsTests()
-	{
-		Environment.SetEnvironmentVariable(Application.DataPathVariable, folder);
-		Environment.SetEnvironmentVariable("WWW_HOST", "127.0.0.1:1");
-	}
-
-	public void Dispose()
-	{
-		EngineHost.Reset();
-		Environment.SetEnvironmentVariable("WWW_HOST", wwwHost);
-		Directory.Delete(folder, true);
-	}
-
 	static SaveLoadManager Save { get { return SaveLoadManager.instance; } }
 	static ItemManager Items { get { return ItemManager.instance; } }
 
-	void Boot(long? currency = null)
+	void Boot(long currency)
 	{
-		host = new Host();
-		host.Boot();
-		if(currency != null) Save.currency = currency.Value;
+		Boot();
+		Save.currency = currency;
 	}
-
-	void Tap(params string[] names) { foreach(string name in names) Assert.True(host.Tap(name), name); }
 
 	AccountData Saved()
 	{
