@@ -57,9 +57,8 @@ public static partial class Scenes
 		Build.Button("Quit", pausePanel, pause.QuitToTitle, "Quit");
 	}
 
-	static void GamePrefabs()
+	static void GamePrefabs(ItemDataList data)
 	{
-		ItemDataList data = AlvaRa.Utilities.LoadJDFObjectFromResources<ItemDataList>("ItemDataList");
 		foreach(CabinetItemData cabinet in data.cabinetItemDataList)
 			EngineHost.BuildPrefab("Cabinets/Game/Cabinet_" + cabinet.resourceID, () => Cabinet("Cabinet_" + cabinet.resourceID));
 		ItemGenerationData items = data.itemGenerationData;

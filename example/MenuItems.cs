@@ -11,7 +11,7 @@ public static partial class Scenes
 	/// <summary>A display card (instructions, award dialog, selected item windows).</summary>
 	public static CollectableSelectableItem ItemCard(Transform parent) { return Card("ItemCard", parent, false); }
 
-	static void MenuPrefabs()
+	static void MenuPrefabs(ItemDataList data)
 	{
 		EngineHost.BuildPrefab("UI/Cards/CollectableCard", () => Card("Card", null, true).gameObject);
 		EngineHost.BuildPrefab("UI/Cards/PurchasableItem", () =>
@@ -36,7 +36,7 @@ public static partial class Scenes
 			return pack.gameObject;
 		});
 		EngineHost.BuildPrefab("UI/UIGame3DRoot", () => { GameObject root = Build.UI("UIGame3DRoot"); Build.UI("CabinetScreen", root.transform); return root; });
-		foreach(CabinetItemData cabinet in AlvaRa.Utilities.LoadJDFObjectFromResources<ItemDataList>("ItemDataList").cabinetItemDataList)
+		foreach(CabinetItemData cabinet in data.cabinetItemDataList)
 		{
 			string id = cabinet.resourceID;
 			EngineHost.BuildPrefab($"Cabinets/UI/{id}/Cabinet", () => Build.Node($"Cabinet_{id}"));

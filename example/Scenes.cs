@@ -16,8 +16,9 @@ public static partial class Scenes
 		DialogPrefabs();
 		foreach(string effect in new[] { "Basket_Regular_FX", "Basket_OnFire_FX", "Basket_Upgrade_FX" })
 			EngineHost.BuildPrefab("VFX/Particles/" + effect, () => Build.Add<ParticleSystem>(Build.Node(effect)).gameObject);
-		MenuPrefabs();
-		GamePrefabs();
+		ItemDataList items = AlvaRa.Utilities.LoadJDFObjectFromResources<ItemDataList>("ItemDataList");
+		MenuPrefabs(items);
+		GamePrefabs(items);
 	}
 
 	static void Boot()
