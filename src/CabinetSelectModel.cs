@@ -102,6 +102,19 @@ public class CabinetSelectModel : ScreenBaseModel
 		sender.loadedGameObject.transform.parent = _cabinetUIParent;
 		sender.loadedGameObject.transform.localPosition = Vector3.zero;
 	}
+
+	public void UpdateCabinets(GameItemData item)
+	{
+		PurchasableSelectableItemData listItem = _cabinetScrollComponent.selectableItemList.OfType<PurchasableSelectableItemData>().FirstOrDefault(i => i.itemData.id == item.id);
+		if(listItem == null) return;
+
+		listItem.UpdateData();
+		if(_isActive && listItem.itemState == ItemState.State_Available)
+		{
+			_cabinetScrollComponent.ClearSelections();
+			listItem.SelectItem();
+		}
+	}
 	
 	#endregion
 	

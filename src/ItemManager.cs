@@ -230,6 +230,7 @@ public class ItemManager : MonoBehaviour {
     UnlockPurchasableItem(itemData.id); 
     if (itemData is GameItemData) {
       ModeSelectModel.instance.UpdateModes(itemData as GameItemData);
+      CabinetSelectModel.instance.UpdateCabinets(itemData as GameItemData);
     }
   }
   

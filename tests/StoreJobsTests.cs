@@ -55,8 +55,7 @@ public class StoreJobsTests : HostTest
 		Assert.Contains("cabinet_street", Saved().unlockedItems);
 		Assert.Equal(500, Saved().currency);
 
-		Boot();
-		Tap("Cabinets", "SelectableItem 1");
+		Tap("SelectableItem 0", "SelectableItem 1");
 		Assert.DoesNotContain("x 2000", host.Describe());
 		host.Back();
 		Assert.Equal("cabinet_street", MainModel.instance.selectedCabinetData.id);
