@@ -1,6 +1,7 @@
 // The game scene (build index 3) and the prefabs it loads: a cabinet per cabinet in the data and a
 // ball per ball type. Metres; the player looks along +z. The camera's viewWidth of 3 maps the screen's
-// centre to (0, 2.2, 0); a fast upward swipe ending there (y 500 to 700 px) throws the ball so
+// centre to (0, 2.2, 0). The ball follows the pointer and leaves at the swipe's speed; a fast upward
+// swipe of about 350 px or more, ending at y 400 to 750 px (such as 384 112 384 512), throws it so
 // that its aim assist drops it through the hoop 4 ahead and 1.8 high. BallManager and the input
 // manager are made by their own instance getters, so the scene holds no second copy of them.
 using System.Collections.Generic;

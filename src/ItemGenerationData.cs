@@ -299,7 +299,7 @@ public class ItemGenerationData
 		modItemData.SetNormalizedLevelProgress(0f);
 		modItemData.baseTraits = defaultModTraits;
 		modItemData.SetUpgradedTraits(BallTraits.Zero());
-		modItemData.pointCost = GetModStatPointCost(modItemData.baseTraits, bronzeModStatRanges);
+		modItemData.pointCost = GetTotalModCost(modItemData);
 		ItemDataBase itemDataBase = modItemResourceList[Mathf.Min(defaultModResourceIndex, modItemResourceList.Count - 1)];
 		modItemData.id = itemDataBase.id;
 		modItemData.resourceID = itemDataBase.resourceID;

@@ -209,6 +209,7 @@ public class GameJobsTests : HostTest
 		int mods = ItemManager.instance.modInventory.Count;
 		for(int i = 0; i < 4; i++) Throw();
 		Assert.Equal(mods + 3, ItemManager.instance.modInventory.Count);
+		Assert.All(ItemManager.instance.modInventory, mod => Assert.Equal(ItemGenerationData.instance.GetTotalModCost(mod), mod.pointCost));
 		WaitForGameOver();
 		Assert.Contains("== AwardView ==", host.Describe());
 		SaveLoadManager save = SaveLoadManager.instance;
