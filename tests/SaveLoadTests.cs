@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using AlvaRa;
 using UnityEngine;
 using Xunit;
 
@@ -53,5 +56,67 @@ public class SaveLoadTests : HostTest
 		manager.LoadData();
 		Assert.Equal(5, manager.currency);
 		Assert.Empty(manager.inventory);
+	}
+
+	/// <summary>Members of each kind that the save file and the data files hold.</summary>
+	public class Sample
+	{
+		public string text;
+		public float ratio;
+		public float[] numbers;
+		public List<int> kept = new List<int> { 1, 2, 3 };
+		public List<bool> flags;
+		public List<CollectableItemData.ITEM_GRADE> grades;
+		public List<Dictionary<string, int>> tables;
+		public InventoryItemData item = new InventoryItemData();
+	}
+
+	[Fact]
+	public void JsonWrittenOnACommaDecimalMachineReadsBackTheSame()
+	{
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+		CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator = ",";
+		try
+		{
+			var sample = new Sample { text = "say \"hi\"\n\\", ratio = 0.5f, numbers = new[] { 0.25f, 5 }, kept = new List<int> { 7 }, flags = new List<bool> { true, false }, item = null };
+			string json = JsonUtil.ToJson(sample);
+			bool success = true;
+			Sample back = JsonUtil.FromJson<Sample>(json, ref success);
+			Assert.True(success, json);
+			Assert.Equal(sample.text, back.text);
+			Assert.Equal(0.5f, back.ratio);
+			Assert.Equal(sample.numbers, back.numbers);
+			Assert.Equal(sample.kept, back.kept);
+			Assert.Equal(sample.flags, back.flags);
+			Assert.Null(back.item);
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
+		Assert.Contains("\"tables\":[{\"a\":1}]", JsonUtil.ToJson(new Sample { tables = new List<Dictionary<string, int>> { new Dictionary<string, int> { { "a", 1 } } } }));
+	}
+
+	[Fact]
+	public void JsonNullsAndEnumNamesTakeTheirDefaults()
+	{
+		bool success = true;
+		Sample back = JsonUtil.FromJson<Sample>("{\"ratio\":null,\"text\":null,\"grades\":[\"GOLD\",2]}", ref success);
+		Assert.True(success);
+		Assert.Equal(0, back.ratio);
+		Assert.Null(back.text);
+		Assert.Equal(new[] { CollectableItemData.ITEM_GRADE.NONE, CollectableItemData.ITEM_GRADE.SILVER }, back.grades);
+	}
+
+	[Theory]
+	[InlineData("{\"unknown\":1,\"ratio\":2}")]
+	[InlineData("{\"ratio\":2")]
+	[InlineData("{\"flags\":[true")]
+	public void JsonThatDoesNotFitIsReportedAsFailed(string json)
+	{
+		bool success = true;
+		JsonUtil.FromJson<Sample>(json, ref success);
+		Assert.False(success);
 	}
 }

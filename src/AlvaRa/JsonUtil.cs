@@ -67,8 +67,8 @@ namespace AlvaRa {
         /// <param name="success">Whether or not the data was successfully parsed.</param>
         /// <returns></returns>
         public static T FromJson<T>(string jsonString, ref bool success) {
-            // Only ParseNumber ever sets success to true; the other paths only clear it, so
-            // callers must pass it in as true and check it afterwards.
+            // The parse paths only ever clear success, so callers must pass it in as true and
+            // check it afterwards.
             var stringReader = new StringReader(jsonString);
             // ParseValue yields a built instance for an object, a double for a number, a string, a
             // bool or an ArrayList for an array, so T must match the kind of the JSON's top-level
@@ -136,9 +136,6 @@ namespace AlvaRa {
         /// decoding escapes; the input a\"b" gives a"b.
         /// </summary>
         public static string ParseString(StringReader reader, ref bool success) {
-            // Whitespace right after the opening quote is skipped, so leading spaces inside a
-            // string value are dropped.
-            EatWhitespace(reader);
 			StringBuilder s = new StringBuilder();
 			bool parseStringComplete = false;
             while (!parseStringComplete) {
@@ -210,9 +207,10 @@ namespace AlvaRa {
 			}
 
             double returnValue;
-            // This assigns success outright rather than only clearing it, so a well-formed number
-            // sets it to true.
-            success = Double.TryParse(stringBuilder.ToString(), System.Globalization.NumberStyles.Any, CultureInfo.InvariantCulture, out returnValue);
+            // Like every other path this only clears success, so an earlier failure stands.
+            if (!Double.TryParse(stringBuilder.ToString(), System.Globalization.NumberStyles.Any, CultureInfo.InvariantCulture, out returnValue)) {
+                success = false;
+            }
             return returnValue;
 		}
 
@@ -228,7 +226,7 @@ namespace AlvaRa {
             }
             var instance = Activator.CreateInstance(type);
 
-            for (TOKEN nextToken = NextToken(reader); nextToken != TOKEN.NONE; nextToken = NextToken(reader)) {
+            for (TOKEN nextToken = NextToken(reader); nextToken != TOKEN.NONE && nextToken != TOKEN.EOF; nextToken = NextToken(reader)) {
                 if (nextToken == TOKEN.STRING) {
 					reader.Read();
                     string memberName = ParseString(reader, ref success);
@@ -257,9 +255,11 @@ namespace AlvaRa {
                             memberValue = true;
                         } else if (nextToken == TOKEN.FALSE) {
                             memberValue = false;
+                        } else if (nextToken == TOKEN.NULL) {
+                            memberValue = null;
                         } else {
-                            // Strings, numbers and null take the untyped path, since their JSON
-                            // form alone decides their value.
+                            // Strings and numbers take the untyped path, since their JSON form
+                            // alone decides their value.
                             memberValue = ParseValue(reader, ref success);
                         }
 
@@ -281,15 +281,17 @@ namespace AlvaRa {
 				reader.Read();
 			}
 
-			// Reaching a NONE token before the closing brace fails the parse.
+			// Reaching a NONE token or the end of the input before the closing brace fails the
+			// parse.
 			success = false;
 			return null;
 		}
 
         /// <summary>
-        /// Public instance properties win over fields of the same name. For a type implementing
-        /// IEnumerable the first generic argument is returned, giving the element type for
-        /// List&lt;T&gt;; other types come back as declared, and null means no member matched.
+        /// Public instance properties win over fields of the same name. For an array or a type
+        /// implementing IEnumerable the element type or first generic argument is returned, giving
+        /// the element type for List&lt;T&gt;; other types come back as declared, and null means
+        /// no member matched.
         /// </summary>
         public static Type DetermineMemberObjectType(object obj, string memberName) {
             BindingFlags flags = BindingFlags.Public | BindingFlags.Instance;
@@ -297,7 +299,7 @@ namespace AlvaRa {
             if (propertyInfo != null) {
                 Type type = propertyInfo.PropertyType;
                 if (type.GetInterface("IEnumerable") != null) {
-                    return type.GetGenericArguments()[0];
+                    return type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
                 }
                 return type;
             } else {
@@ -305,7 +307,7 @@ namespace AlvaRa {
                 if (fieldInfo != null) {
                     Type type = fieldInfo.FieldType;
                     if (type.GetInterface("IEnumerable") != null) {
-                        return type.GetGenericArguments()[0];
+                        return type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
                     }
                     return type;
                 }
@@ -333,9 +335,12 @@ namespace AlvaRa {
                 if (setter != null && getter != null) {
                     Type type = propertyInfo.PropertyType;
 
-                    // Convert.ChangeType turns the parser's double into the primitive: 3.0 becomes
-                    // int 3 and 2.6 becomes 3.
-                    if (type.IsPrimitive || type == typeof(string)) {
+                    // A JSON null gives the type's default: null, zero or false. Convert.ChangeType
+                    // turns the parser's double into the primitive: 3.0 becomes int 3 and 2.6
+                    // becomes 3.
+                    if (value == null) {
+                        setter.Invoke(obj, new object[] { null });
+                    } else if (type.IsPrimitive || type == typeof(string)) {
                         setter.Invoke(obj, new object[] { Convert.ChangeType(value, type) });
                     } else if (type.IsEnum) {
                         // An enum given as a string is set to underlying value 0; only a number
@@ -353,8 +358,8 @@ namespace AlvaRa {
                         }
                     } else if (type.IsGenericType) {
                         // Only List<T> is filled. An existing list is reused: slot i is
-                        // overwritten and extra JSON items are appended, so older items beyond the
-                        // JSON length survive; existing [1,2,3] with JSON [7] gives [7,2,3].
+                        // overwritten, extra JSON items are appended and older items beyond the
+                        // JSON length are removed; existing [1,2,3] with JSON [7] gives [7].
                         if (type.GetGenericTypeDefinition() == typeof(List< >)) {
                             IList _list = (IList)getter.Invoke(obj, null);
                             Type _type = type.GetGenericArguments()[0];
@@ -370,7 +375,7 @@ namespace AlvaRa {
                             for (int i = 0, count = ((ArrayList)value).Count; i < count; i++) {
                                 if (i < _list.Count) {
                                     if (_type.IsEnum) {
-                                        if (value.GetType() == typeof(string)) {
+                                        if (((ArrayList)value)[i] is string) {
                                             _list[i] = Enum.ToObject(_type, 0);
                                         } else {
                                             _list[i] = Enum.ToObject(_type, Convert.ToInt32(((ArrayList)value)[i]));
@@ -380,7 +385,7 @@ namespace AlvaRa {
                                     }
                                 } else {
                                     if (_type.IsEnum) {
-                                        if (value.GetType() == typeof(string)) {
+                                        if (((ArrayList)value)[i] is string) {
                                             _list.Add(Enum.ToObject(_type, 0));
                                         } else {
                                             _list.Add(Enum.ToObject(_type, Convert.ToInt32(((ArrayList)value)[i])));
@@ -390,10 +395,19 @@ namespace AlvaRa {
                                     }
                                 }
                             }
+                            while (_list.Count > ((ArrayList)value).Count) {
+                                _list.RemoveAt(_list.Count - 1);
+                            }
                             if (setListAfterPopulation) {
                                 setter.Invoke(obj, new object[] { _list });
                             }
                         }
+                    } else if (type.IsArray) {
+                        Array _array = Array.CreateInstance(type.GetElementType(), ((ArrayList)value).Count);
+                        for (int i = 0; i < _array.Length; i++) {
+                            _array.SetValue(Convert.ChangeType(((ArrayList)value)[i], type.GetElementType()), i);
+                        }
+                        setter.Invoke(obj, new object[] { _array });
                     } else if (type.IsClass) {
                         setter.Invoke(obj, new object[] { Convert.ChangeType(value, type) });
                     }
@@ -403,14 +417,16 @@ namespace AlvaRa {
                 }
             }
 
-            // The field path applies the same rules as the property path for primitives and
-            // strings, enums, Color, List<T> and other classes.
+            // The field path applies the same rules as the property path for null, primitives and
+            // strings, enums, Color, List<T>, arrays and other classes.
             FieldInfo fieldInfo = obj.GetType().GetField(memberName, flags);
             //Get field
             if (fieldInfo != null) {
                 Type type = fieldInfo.FieldType;
                 
-                if (type.IsPrimitive || type == typeof(string)) {
+                if (value == null) {
+                    fieldInfo.SetValue(obj, null);
+                } else if (type.IsPrimitive || type == typeof(string)) {
                     fieldInfo.SetValue(obj, Convert.ChangeType(value, type));
                 } else if (type.IsEnum) {
                     if (value.GetType() == typeof(string)) {
@@ -440,7 +456,7 @@ namespace AlvaRa {
                         for (int i = 0, count = ((ArrayList)value).Count; i < count; i++) {
                             if (i < _list.Count) {
                                 if (_type.IsEnum) {
-                                    if (value.GetType() == typeof(string)) {
+                                    if (((ArrayList)value)[i] is string) {
                                         _list[i] = Enum.ToObject(_type, 0);
                                     } else {
                                         _list[i] = Enum.ToObject(_type, Convert.ToInt32(((ArrayList)value)[i]));
@@ -450,7 +466,7 @@ namespace AlvaRa {
                                 }
                             } else {
                                 if (_type.IsEnum) {
-                                    if (value.GetType() == typeof(string)) {
+                                    if (((ArrayList)value)[i] is string) {
                                         _list.Add(Enum.ToObject(_type, 0));
                                     } else {
                                         _list.Add(Enum.ToObject(_type, Convert.ToInt32(((ArrayList)value)[i])));
@@ -460,10 +476,19 @@ namespace AlvaRa {
                                 }
                             }
                         }
+                        while (_list.Count > ((ArrayList)value).Count) {
+                            _list.RemoveAt(_list.Count - 1);
+                        }
                         if (setListAfterPopulation) {
                             fieldInfo.SetValue(obj, _list);
                         }
                     }
+                } else if (type.IsArray) {
+                    Array _array = Array.CreateInstance(type.GetElementType(), ((ArrayList)value).Count);
+                    for (int i = 0; i < _array.Length; i++) {
+                        _array.SetValue(Convert.ChangeType(((ArrayList)value)[i], type.GetElementType()), i);
+                    }
+                    fieldInfo.SetValue(obj, _array);
                 } else if (type.IsClass) {
                     fieldInfo.SetValue(obj, Convert.ChangeType(value, type));
                 }
@@ -485,9 +510,19 @@ namespace AlvaRa {
 			while (!parseArrayComplete) {
                 TOKEN c = NextToken(reader);
                 switch (c) {
-                    // An unrecognised word ends the array with null without touching success.
+                    // An unrecognised word or the end of the input ends the array with null and
+                    // fails the parse.
                     case TOKEN.NONE:
+                    case TOKEN.EOF:
+                        success = false;
                         return null;
+                    // NextToken has already consumed these words, so the token alone gives the
+                    // element.
+                    case TOKEN.TRUE:
+                    case TOKEN.FALSE:
+                    case TOKEN.NULL:
+                        returnValues.Add(c == TOKEN.NULL ? null : (object)(c == TOKEN.TRUE));
+                        continue;
                     case TOKEN.COMMA:
                         reader.Read();
                         continue;
@@ -540,7 +575,7 @@ namespace AlvaRa {
         /// caller.
         /// </summary>
         private static void EatWhitespace(StringReader reader) {
-            while (Char.IsWhiteSpace(PeekChar(reader))) {
+            while (reader.Peek() > -1 && Char.IsWhiteSpace(PeekChar(reader))) {
                 int read = reader.Read();
                 if (read == -1) {
 					break;
@@ -686,15 +721,16 @@ namespace AlvaRa {
                     if (val is bool) {//Set to lower case, since true or false.
                         jsonString += string.Format("{0}\"{1}\":{2}", leadComma, name, Convert.ToString(val).ToLower());
                     } else {
-                        // Other primitives use their default string form, such as 42 or 1.5.
-                        jsonString += string.Format("{0}\"{1}\":{2}", leadComma, name, val);
+                        // Other primitives use their invariant string form, such as 42 or 1.5.
+                        jsonString += string.Format(CultureInfo.InvariantCulture, "{0}\"{1}\":{2}", leadComma, name, val);
                     }
                 } else {
                     jsonString += string.Format("{0}\"{1}\":{2}", leadComma, name, Convert.ToString(val).ToLower());
                 }
             } else if (type == typeof(string)) {
-                // String values are wrapped in quotes as they are.
-                jsonString += string.Format("{0}\"{1}\":\"{2}\"", leadComma, name, val);
+                // String values are wrapped in quotes, with the characters ParseString decodes
+                // escaped.
+                jsonString += string.Format("{0}\"{1}\":\"{2}\"", leadComma, name, EscapeString((string)val));
             } else if (type.IsEnum) {
                 // Enums are written as their underlying number, which AssignMemberValue reads back
                 // by value; names are not kept.
@@ -703,12 +739,15 @@ namespace AlvaRa {
                 // Colours go through Color32, so each channel is stored in the 0–255 range, and
                 // become a quoted hex string that AssignMemberValue turns back through HexToColor.
                 jsonString += string.Format("{0}\"{1}\":\"{2}\"", leadComma, name, Utilities.ColorToHex((Color32)((Color)val)));
+            } else if (val == null) {
+                // A null array, list or class member is written as null.
+                jsonString += string.Format("{0}\"{1}\":null", leadComma, name);
             } else if (type.IsArray) {
                 jsonString += string.Format("{0}\"{1}\":[", leadComma, name);
                 var leadArrayComma = string.Empty;
                 // Each array element is written through GetArrayValueJson, preceded by a comma
                 // except the first.
-                foreach (object arrayObj in (object[])val) {
+                foreach (object arrayObj in (IEnumerable)val) {
                     jsonString += string.Format("{0}{1}", leadArrayComma, GetArrayValueJson(arrayObj));
                     leadArrayComma = ",";
                 }
@@ -738,24 +777,47 @@ namespace AlvaRa {
             string arrayJsonString = string.Empty;
             Type type = obj.GetType();
             if (type.IsPrimitive) {
-                if (obj.GetType().IsPrimitive) {
-                    arrayJsonString += obj;
-                } else {
+                if (obj is bool) {
                     arrayJsonString += Convert.ToString(obj).ToLower();
+                } else {
+                    arrayJsonString += Convert.ToString(obj, CultureInfo.InvariantCulture);
                 }
             } else if (type == typeof(string)) {
-                arrayJsonString += string.Format("\"{0}\"", obj);
+                arrayJsonString += string.Format("\"{0}\"", EscapeString((string)obj));
             } else if (type.IsEnum) {
                 arrayJsonString += Convert.ToInt32(obj);
             } else if (type.IsArray) {
             } else if (type.GetInterface("IDictionary") != null) {
-                var d = (KeyValuePair<object, object>)obj;
-                arrayJsonString += string.Format("{{\"{0}\":{1}}}", Convert.ToString(d.Key), d.Value);
+                // A dictionary becomes one object with a key for each entry.
+                var leadEntryComma = string.Empty;
+                foreach (DictionaryEntry d in (IDictionary)obj) {
+                    arrayJsonString += string.Format("{0}\"{1}\":{2}", leadEntryComma, Convert.ToString(d.Key), GetArrayValueJson(d.Value));
+                    leadEntryComma = ",";
+                }
+                arrayJsonString = "{" + arrayJsonString + "}";
             } else if (type.GetInterface("IEnumerable") != null) {
             } else if (type.IsClass) {
                 arrayJsonString += ToJson(obj);
             }
             return arrayJsonString;
+        }
+
+        /// <summary>
+        /// Escapes what ParseString decodes: a quote or backslash gets a backslash, and a control
+        /// character such as a newline becomes a \u escape. A null string is written empty.
+        /// </summary>
+        private static string EscapeString(string value) {
+            StringBuilder s = new StringBuilder();
+            foreach (char c in value ?? string.Empty) {
+                if (c == '"' || c == '\\') {
+                    s.Append('\\').Append(c);
+                } else if (c < ' ') {
+                    s.AppendFormat("\\u{0:x4}", (int)c);
+                } else {
+                    s.Append(c);
+                }
+            }
+            return s.ToString();
         }
     }
 }

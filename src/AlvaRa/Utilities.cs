@@ -181,6 +181,11 @@ public static class Utilities
 			{
 				errorCode |= ERROR_CODE.CODE_INSUFFICIENT_RAM;
 			}
+			// A frequency of 0 is unknown, as ConfigureForDevice in MainModel treats it.
+			if (SystemInfo.processorFrequency > 0 && SystemInfo.processorFrequency < requirements.minCpuSpeed)
+			{
+				errorCode |= ERROR_CODE.CODE_INSUFFICIENT_CPU_SPEED;
+			}
 		}
 		return errorCode;
 	}
@@ -190,9 +195,15 @@ public static class Utilities
 		Byte[] bytes = texture.EncodeToPNG();
 		FileStream stream;
 		stream = File.Open(fullPath, FileMode.Create);
-		BinaryWriter binary = new BinaryWriter(stream);
-		binary.Write(bytes);
-		stream.Close();
+		try
+		{
+			BinaryWriter binary = new BinaryWriter(stream);
+			binary.Write(bytes);
+		}
+		finally
+		{
+			stream.Close();
+		}
 		File.SetLastAccessTime(fullPath, DateTime.Now);
 	}
 
@@ -218,9 +229,9 @@ public static class Utilities
 
 	public static Texture2D GetScreenshot()
 	{
-		Texture2D tex = new Texture2D(1024, 700);
+		Texture2D tex = new Texture2D(Screen.width, Screen.width*700/1024);
 		// Read screen contents into the texture
-		tex.ReadPixels(new Rect(0, 0, Screen.width, Screen.width/1024*700), 0, 0);
+		tex.ReadPixels(new Rect(0, 0, Screen.width, Screen.width*700/1024), 0, 0);
 		return tex;
 	}
 
@@ -399,10 +410,7 @@ public static class Utilities
 		
 		if (elementType.IsPrimitive)
 		{
-			if (elementType == typeof(Int32) || elementType == typeof(Int64) || elementType == typeof(Int16) || elementType == typeof(Single) || elementType == typeof(Double))
-				obj = 0;
-			else
-				obj = false;
+			obj = Activator.CreateInstance(elementType);
 		}
 		else if (elementType == typeof(System.String))
 		{
