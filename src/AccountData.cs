@@ -246,7 +246,7 @@ public class AccountData
         {
             BallItemData ballData = data as BallItemData;
 
-            inventoryItem.normalizedScale = gen.GetNormalizedStat(type, BallCardStatList.BALL_COUNT_STAT_HASH, ballData.ballScale, data.itemGrade);
+            inventoryItem.normalizedScale = gen.GetNormalizedStat(type, BallCardStatList.ITEM_SCALE_STAT_HASH, ballData.ballScale, data.itemGrade);
             inventoryItem.normalizedWeight = gen.GetNormalizedStat(type, BallCardStatList.ITEM_WEIGHT_STAT_HASH, ballData.ballWeight, data.itemGrade);
 
             inventoryItem.equippedMods.Clear();

@@ -15,7 +15,7 @@ public class Ball : MonoBehaviour
 	private Game							_game;
 	private BallCollision					_ballCollision = BallCollision.NONE;
 
-	private static Cabinet					_CABINET;
+	private Cabinet							_CABINET;
 
 	private IEnumerator						_ballRollCoroutine;
 	private float							_netSoundDelay = 0;

@@ -26,7 +26,7 @@ public abstract class InputManagerBase : MonoBehaviour
 
     public float swipeAveraging { protected get; set; }
 
-    protected int _rampLayer = 1 << LayerMask.NameToLayer( "Ramp" );
+    protected int _rampLayer { get { return 1 << LayerMask.NameToLayer( "Ramp" ); } }
 
     public float maxSwipeSpeed = 5.2f;
 

@@ -40,7 +40,7 @@ public class InputManagerClassic : InputManagerBase
                 if( !_touchInputUsed )
                 {
                     Vector3 dif = _touchInputEnd - _touchInputStart;
-                    if( dif.sqrMagnitude < _minSwipeSqrDelta )
+                    if( dif.sqrMagnitude > _minSwipeSqrDelta )
                     {
                         HandleRaycast();
                         _touchInputUsed = true;

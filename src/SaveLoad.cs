@@ -206,8 +206,8 @@ public abstract class SaveLoad : MonoBehaviour
 				streamWriter.WriteLine(StringExtensions.Encrypt(tags[i], Globals.ENCRYPT_KEY));
 			streamWriter.Write(StringExtensions.Encrypt(data, Globals.ENCRYPT_KEY));
 			
-			bytes													= strOut.ToArray();
 			streamWriter.Flush();
+			bytes													= strOut.ToArray();
 			streamWriter.Close();
 			streamWriter											= null;
 		}

@@ -176,7 +176,7 @@ public class TaskRequirement{
 	private void RegisterShotNormal(ShotType shotType){
 		if(_requirement == TASK_REQUIREMENT.SHOT_TYPE){
 			SetProgress(shotType);
-		}else{
+		}else if(((_requirement == TASK_REQUIREMENT.MAKE_SHOTS ? 1 : 2) & (int)shotType) > 0){
 			IncrementProgress(1);
 		}
 	}//RegisterShotNormal()

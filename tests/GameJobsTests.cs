@@ -80,6 +80,17 @@ public class GameJobsTests : HostTest
 	}
 
 	[Fact]
+	public void OtherBallsStillScoreWhenOneBallIsDestroyed()
+	{
+		Play();
+		UnityEngine.Object.Destroy(BallManager.instance.GetComponentsInChildren<Ball>(true).Last().gameObject);
+		host.Wait(0.1f);
+		Throw();
+		Assert.Equal(new[] { ShotType.Hit | ShotType.Swish }, shots);
+		Assert.Equal("12", Text("GameActive", "Score"));
+	}
+
+	[Fact]
 	public void StreakMultipliersAtThreeAndSixThenTheRoundAdvances()
 	{
 		Play();
@@ -228,6 +239,24 @@ public class GameJobsTests : HostTest
 		Assert.DoesNotContain("AwardView", host.Describe());
 		Assert.Equal(0.66, SaveLoadManager.instance.LoadAchievementProgress(4)[0], 6);
 		Assert.Equal(0.4, SaveLoadManager.instance.LoadAchievementProgress(5)[0], 6);
+	}
+
+	[Fact]
+	public void MadeAndMissedShotCountsTakeOnlyTheirOwnShots()
+	{
+		Play();
+		AchievementData[] tasks = new[] { TaskRequirement.TASK_REQUIREMENT.MAKE_SHOTS, TaskRequirement.TASK_REQUIREMENT.MISS_SHOTS }.Select(r =>
+		{
+			var task = new AchievementData { requirements = { new TaskRequirement { requirement = r, requirementValue = "4", isNumberRequirement = true } } };
+			task.Init(null);
+			return task;
+		}).ToArray();
+		Throw();
+		host.Swipe(384, 500, 384, 1000);
+		Throw();
+		double[] progress = tasks.Select(t => t.GetNormalizedProgress()).ToArray();
+		foreach(AchievementData task in tasks) task.DisableEventListeners();
+		Assert.Equal(new[] { 0.5, 0.25 }, progress);
 	}
 
 	[Fact]

@@ -36,6 +36,14 @@ public class SaveLoadTests : HostTest
 		Assert.True(manager.CheckItemUnlocked("cabinet_city"));
 	}
 
+	[Fact]
+	public void AccountAsBytesLoadsBack()
+	{
+		SaveAccount();
+		Assert.True(SaveLoad.LoadDataFromBytes(SaveLoadManager.instance.GetBytesFromData(), out _, out string json));
+		Assert.Contains("ball_red", json);
+	}
+
 	[Theory]
 	[InlineData("wrong checksum")]
 	[InlineData("empty")]

@@ -182,6 +182,7 @@ public class StoreJobsTests : HostTest
 		Tap("Buy");
 		Assert.Equal(750, Save.currency);
 		Assert.Equal(owned + 3, Saved().inventory.Count);
+		Assert.All(Saved().inventory, i => Assert.InRange(i.normalizedScale, 0, 1));
 		Assert.True(OpenPackModel.instance._isActive);
 		Tap("Pack");
 		Assert.DoesNotContain(EngineHost.AllObjects, o => o.name == "CardPack(Clone)");
