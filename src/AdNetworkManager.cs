@@ -11,7 +11,7 @@ public class AdNetworkManager : MonoBehaviour
     AdNetworkListData _networkListData;
     AdNetworkData _currentAdNetwork;
 
-    float _previousAdTime = Time.realtimeSinceStartup;
+    float _previousAdTime;
 
     int _gamesPlayed;
 
@@ -31,6 +31,7 @@ public class AdNetworkManager : MonoBehaviour
     
     public void Awake()
     {
+        _previousAdTime = Time.realtimeSinceStartup;
         _networkListData = Utilities.LoadJDFObjectFromResources<AdNetworkListData>( "AdNetworkListData" );
 
         List<AdNetworkData> dataList = _networkListData.adNetworkDataList;
@@ -86,7 +87,6 @@ public class AdNetworkManager : MonoBehaviour
 
         if( Time.realtimeSinceStartup - _previousAdTime >= _networkListData.adFrequencyTime ) // we have waited long enough to play an add
         {
-            _previousAdTime = Time.realtimeSinceStartup;
             if( _gamesPlayed >= _networkListData.adFrequencyGame ) // we hit the game threshold ofr playing games since the last add
             {
                 if( _currentAdNetwork != null )
@@ -96,6 +96,7 @@ public class AdNetworkManager : MonoBehaviour
                         case AdNetworkData.AD_NETWORK.CHART_BOOST:
                             if( !Chartboost.isAnyViewVisible() )
                             {
+                                _previousAdTime = Time.realtimeSinceStartup;
                                 Chartboost.showInterstitial( CBLocation.GameOver );
                                 return true;
                             }

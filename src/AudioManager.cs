@@ -110,12 +110,6 @@ public class AudioManager : MonoBehaviour
             Resources.UnloadAsset(_uiItemsFused);
             _uiItemsFused = null;
         }
-
-        if (_uiSelectItem != null)
-        {
-            Resources.UnloadAsset(_uiSelectItem);
-            _uiSelectItem = null;
-        }
     }
 
     private void LoadGameAudio()
@@ -162,6 +156,12 @@ public class AudioManager : MonoBehaviour
         {
             Resources.UnloadAsset(_uiBack);
             _uiBack = null;
+        }
+
+        if (_uiSelectItem != null)
+        {
+            Resources.UnloadAsset(_uiSelectItem);
+            _uiSelectItem = null;
         }
     }
 
@@ -287,6 +287,8 @@ public class AudioManager : MonoBehaviour
         {
             if (!_sfxHandlers[i].isPlaying)
             {
+                // A sound that ended since the last Update still reports its finish first.
+                _sfxHandlers[i].Update();
                 _sfxHandlers[i].Play(clip, loop, soundFinishedEvent, volume);
 
                 // No need to loop more

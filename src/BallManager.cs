@@ -167,6 +167,7 @@ public class BallManager : MonoBehaviour
 
 		_currentBall.Reset();
 		_currentBall = null;
+		UpdateAvailableBalls();
 	}
 
 	private IEnumerator WaitForBalls()

@@ -138,7 +138,10 @@ public abstract class CollectableItemData : ItemDataBase
             fusedItems.Add(itemsToFuse[i]);
             progress += itemsToFuse[i].GetSellValue();
 
-            if (VerifyLevel(ref progress, ref levelProgressTarget, ref projectedLevel, out levelIncreased))
+            bool increased;
+            bool capped = VerifyLevel(ref progress, ref levelProgressTarget, ref projectedLevel, out increased);
+            levelIncreased |= increased;
+            if (capped)
             {
                 break;
             }

@@ -204,7 +204,7 @@ public class ItemGenerationData
 	{
 		if (itemData.itemId == testerRewardBall.resourceData.id)
 		{
-			return GenerateTesterRewardBall();
+			return GenerateTesterRewardBall(itemData);
 		}
 		BallItemData result = new BallItemData();
 		return result;
@@ -290,7 +290,7 @@ public class ItemGenerationData
 
 	public ModItemData GenerateDefaultMod()
 	{
-		Type itemType = typeof(BallItemData);
+		Type itemType = typeof(ModItemData);
 		ModItemData modItemData = new ModItemData();
 		modItemData.itemGrade = CollectableItemData.ITEM_GRADE.BRONZE;
 		modItemData.maxLevel = (int)GetMaxStat(itemType, BallCardStatList.LEVEL_STAT_HASH, CollectableItemData.ITEM_GRADE.BRONZE);
@@ -520,7 +520,7 @@ public class ItemGenerationData
 	public CollectableItemData GenerateRandomItem(CollectableItemData.ITEM_GRADE itemGrade)
 	{
 		UnityEngine.Random.seed = (int)((long)UnityEngine.Random.Range(int.MinValue, int.MaxValue) + DateTime.Now.Ticks);
-		if (UnityEngine.Random.value >= normalizedBallPercentage)
+		if (UnityEngine.Random.value < normalizedBallPercentage)
 		{
 			return GenerateBallItemData(itemGrade);
 		}

@@ -24,7 +24,7 @@ public abstract class SaveLoad : MonoBehaviour
 		
 		try
 		{
-			Stream strIn											= File.OpenRead(filePath);
+			using Stream strIn										= File.OpenRead(filePath);
 			StreamReader streamReader								= new StreamReader(strIn, Encoding.UTF8);
 			string internalData										= streamReader.ReadLine();
 			
