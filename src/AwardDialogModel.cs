@@ -11,6 +11,7 @@ public class AwardDialogModel : ScreenBaseModel {
     [SerializeField] Object _cardPrefab;
     public static AwardDialogModel _instance;
     static List<QueuedReward> _rewardList = null;
+    RectTransform _awardedUIRoot;
 
     public static AwardDialogModel instance {
         get {
@@ -63,6 +64,9 @@ public class AwardDialogModel : ScreenBaseModel {
             QueuedReward reward = _rewardList[0];
             _rewardList.RemoveAt(0);
             RectTransform awardedUIRoot = null;
+            if (_awardedUIRoot != null) {
+                Destroy(_awardedUIRoot.gameObject);
+            }
 
             switch(reward.rewardType) {
                 case TaskReward.REWARD_TYPE.ITEM:
@@ -74,6 +78,7 @@ public class AwardDialogModel : ScreenBaseModel {
                     awardedUIRoot = item.transform as RectTransform;
                     break;
             }
+            _awardedUIRoot = awardedUIRoot;
 
             StartCoroutine(ShowAwardCoroutine(reward.title, reward.desc, awardedUIRoot, reward.aspect));
         }

@@ -212,6 +212,8 @@ public class GameJobsTests : HostTest
 		Assert.All(ItemManager.instance.modInventory, mod => Assert.Equal(ItemGenerationData.instance.GetTotalModCost(mod), mod.pointCost));
 		WaitForGameOver();
 		Assert.Contains("== AwardView ==", host.Describe());
+		Assert.True(host.Tap("Continue"));
+		Assert.Single(EngineHost.AllObjects, o => o.GetComponent<CollectableSelectableItem>() != null && o.transform.parent?.parent?.name == "AwardView");
 		SaveLoadManager save = SaveLoadManager.instance;
 		Assert.True(new[] { 1, 2, 3 }.All(save.HasUnlockedAchievement));
 		Assert.False(save.HasUnlockedAchievement(4));
