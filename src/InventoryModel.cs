@@ -214,6 +214,7 @@ public class InventoryModel : ScreenBaseModel {
         if (item == null || itemComponents == null)
             return;
 
+        _ballItemDataList.Remove(item as BallItemData);
         for (int i = 0, length = itemComponents.Count; i < length; i++)
         {
             if (((CollectableSelectableItem)(itemComponents[i])).itemData.generatedID == item.generatedID)
