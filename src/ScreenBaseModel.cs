@@ -23,7 +23,7 @@ public abstract class ScreenBaseModel : MonoBehaviour
 	protected List<MoveableUIItem>		_onDeactivateMoveableItems	= new List<MoveableUIItem>();
 	
 	protected bool						_skipStart				= false;
-	protected Dictionary<Transform, Transform>	_passedOverGameObjects	= null;
+	protected Dictionary<Transform, Transform>	_passedOverGameObjects	= new Dictionary<Transform, Transform>();
 	
 	private IEnumerator					_deactivateScreenCoroutine	= null;
 	private IEnumerator					_activateScreenCoroutine	= null;
@@ -42,7 +42,6 @@ public abstract class ScreenBaseModel : MonoBehaviour
 			yield break;
 		}
 	
-		_passedOverGameObjects = new Dictionary<Transform, Transform>();
 		if(_isStartScreen)
 		{
 			ShowScreen(0);

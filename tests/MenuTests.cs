@@ -60,6 +60,19 @@ public class MenuTests : HostTest
 	}
 
 	[Fact]
+	public void ADialogHoldsAnObjectPassedOverUntilItCloses()
+	{
+		Boot();
+		Transform play = EngineHost.AllObjects.First(o => o.name == "Play").transform, parent = play.parent;
+		ConfirmDialogModel.instance.ShowScreen(false, play);
+		host.Wait(1);
+		Assert.True(ConfirmDialogModel.instance._isActive);
+		Assert.Same(ConfirmDialogModel.instance.transform, play.parent);
+		host.Back();
+		Assert.Same(parent, play.parent);
+	}
+
+	[Fact]
 	public void VolumeSlidersSetTheAudioAndAreKeptAcrossARestart()
 	{
 		Boot();
