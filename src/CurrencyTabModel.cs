@@ -44,7 +44,7 @@ public class CurrencyTabModel : ScreenBaseModel
             float end = start + tickDuration;
             float t = 0;
 
-            while (t < 1)
+            while (t < 1 && end > start)
             {
                 SetCurrency((long)(Mathf.Lerp(oldCurrency, newCurrency, t)));
                 yield return null;
@@ -78,7 +78,7 @@ public class CurrencyTabModel : ScreenBaseModel
             float end = start + tickDuration;
             float t = 0;
 
-            while (t < 1)
+            while (t < 1 && end > start)
             {
                 SetCurrency((long)(Mathf.Lerp(oldCurrency, newCurrency, t)));
                 yield return null;

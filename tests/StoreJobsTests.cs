@@ -255,5 +255,10 @@ public class StoreJobsTests : HostTest
 		host.Wait(0.5f);
 		Assert.Equal("200", Active("Coins").GetComponent<Text>().text);
 		Assert.Equal(200, Saved().currency);
+
+		CurrencyTabModel.instance.UpdateCurrencyOverTime(200, 300, 0);
+		host.Wait(2);
+		Assert.Equal("300", EngineHost.AllObjects.First(o => o.name == "Coins").GetComponent<Text>().text);
+		Assert.False(CurrencyTabModel.instance._isActive);
 	}
 }
