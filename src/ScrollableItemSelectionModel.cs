@@ -269,6 +269,7 @@ public class ScrollableItemSelectionModel : MonoBehaviour
 			return;
 		}
 
+		items = items.ToArray();
 		for( int i = 0, max = items.Count(); i < max; ++i ) {
 			RemoveItem( items.ElementAt( i ), false );
 		}
@@ -339,10 +340,15 @@ public class ScrollableItemSelectionModel : MonoBehaviour
 	private void HandleMultiSelect( ISelectableItemComponent sender ) {
 		if( _selectedItems.Contains( sender ) ) {
 			_selectedItems.Remove( sender );
+			_lastValidSelectedItems.Remove( sender );
 			sender.UnselectItem();
 		}
 		else {
 			_selectedItems.Add( sender );
+
+			if( sender != null && sender.itemState == ItemState.State_Available ) {
+				_lastValidSelectedItems.Add( sender );
+			}
 		}
 
 		if( onUpdateSelectedObjectsEvent != null ) {

@@ -158,6 +158,9 @@ public class StoreJobsTests : HostTest
 
 		Tap("SelectableItem 2", "Fuse", "SelectableItem 3", "SelectableItem 4", "SelectableItem 5");
 		Assert.Equal("1 / 3", Stat("ItemStats", "Level"));
+		ScrollableItemSelectionModel list = Build.Get<ScrollableItemSelectionModel>(InventoryModel.instance, "_itemScrollComponent");
+		Assert.Equal(3, list.ValidateSelection().Length);
+		Assert.Equal(list.selectedItems, list.ValidateSelection());
 		Tap("FuseSelected");
 		Assert.Equal(1, target.itemLevel);
 		Assert.Equal(100, target.levelProgress);
@@ -168,6 +171,8 @@ public class StoreJobsTests : HostTest
 			Assert.Null(Items.GetInventoryItemFromGeneratedID(fused.generatedID));
 			Assert.DoesNotContain(fused.generatedID, saved);
 		}
+		list.RemoveItems(list.selectableItemList);
+		Assert.Empty(list.selectableItemList);
 	}
 
 	[Fact]
