@@ -41,7 +41,7 @@ public class CollectablesCard : MonoBehaviour {
         Color color = Color.white;
         switch (itemGrade) {
             case CollectableItemData.ITEM_GRADE.LEGENDARY:
-                color = Globals.LEGENDARY_TEXT_COLOR;
+                color = Globals.LEGENDARY_POINT_COLOR;
                 break;
             
             case CollectableItemData.ITEM_GRADE.PLATINUM:

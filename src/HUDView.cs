@@ -21,6 +21,8 @@ public class HUDView : ScreenBaseView {
 	protected override void OnDestroy() {
 		(_observedModel as HUDModel).onUpdateScoreEvent -= UpdateScore;
 		(_observedModel as HUDModel).onUpdateRoundStatusEvent -= UpdateRoundStatus;
+		(_observedModel as HUDModel).onShowGameStartEvent -= ShowGameStart;
+		(_observedModel as HUDModel).onShowGameActiveEvent -= ShowGameActive;
 		base.OnDestroy();
 	}
 

@@ -3,8 +3,8 @@ using System.Collections;
 
 public class InstructionsModel : ScreenBaseModel
 {
-    private InstructionsModel _instance;
-    public InstructionsModel instance { get { return _instance; } }
+    private static InstructionsModel _instance;
+    public static InstructionsModel instance { get { return _instance; } }
 
     [SerializeField]
     private CollectableSelectableItem _cardItem;

@@ -155,11 +155,6 @@ public abstract class ScreenBaseModel : MonoBehaviour
 				_onActivateMoveableItems[i].tweenTarget.TweenInstant(_onActivateMoveableItems[i]);
 			}
 		}
-		
-		if(onActivateScreenEvent != null)
-		{
-			onActivateScreenEvent.Invoke(_isActive);
-		}
 
 		yield return new WaitForSeconds(longestTransition);
 		

@@ -1,6 +1,6 @@
 /*
  * Moves, rotates and scales a target GameObject toward this object's world position, world
- * rotation and scale.
+ * rotation and local scale.
  */
 using UnityEngine;
 
@@ -28,8 +28,8 @@ public class UITweenTransform : UITweenable
         gob.SetActive(true);
         LeanTween.move(gob, _transform.position, duration).setUseEstimatedTime(useUnscaledTime);
         LeanTween.rotate(gob, _transform.eulerAngles, duration).setUseEstimatedTime(useUnscaledTime);
-        // The scale target is this object's lossyScale, its world scale including parents.
-        LeanTween.scale(gob, _transform.lossyScale, duration).setUseEstimatedTime(useUnscaledTime);
+        // The scale target is this object's local scale, as in TweenInstant.
+        LeanTween.scale(gob, _transform.localScale, duration).setUseEstimatedTime(useUnscaledTime);
     }
 
     public override void TweenInstant(MoveableUIItem tweenObject)
