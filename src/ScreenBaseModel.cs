@@ -23,7 +23,7 @@ public abstract class ScreenBaseModel : MonoBehaviour
 	protected List<MoveableUIItem>		_onDeactivateMoveableItems	= new List<MoveableUIItem>();
 	
 	protected bool						_skipStart				= false;
-	protected Dictionary<Transform, Transform>	_passedOverGameObjects	= null;
+	protected Dictionary<Transform, Transform>	_passedOverGameObjects	= new Dictionary<Transform, Transform>();
 	
 	private IEnumerator					_deactivateScreenCoroutine	= null;
 	private IEnumerator					_activateScreenCoroutine	= null;
@@ -42,7 +42,6 @@ public abstract class ScreenBaseModel : MonoBehaviour
 			yield break;
 		}
 	
-		_passedOverGameObjects = new Dictionary<Transform, Transform>();
 		if(_isStartScreen)
 		{
 			ShowScreen(0);
@@ -155,11 +154,6 @@ public abstract class ScreenBaseModel : MonoBehaviour
 				_onActivateMoveableItems[i].gameObject.SetActive(true);
 				_onActivateMoveableItems[i].tweenTarget.TweenInstant(_onActivateMoveableItems[i]);
 			}
-		}
-		
-		if(onActivateScreenEvent != null)
-		{
-			onActivateScreenEvent.Invoke(_isActive);
 		}
 
 		yield return new WaitForSeconds(longestTransition);
