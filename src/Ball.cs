@@ -15,7 +15,7 @@ public class Ball : MonoBehaviour
 	private Game							_game;
 	private BallCollision					_ballCollision = BallCollision.NONE;
 
-	private Cabinet							_CABINET;
+	private Cabinet							_cabinet;
 
 	private IEnumerator						_ballRollCoroutine;
 	private float							_netSoundDelay = 0;
@@ -50,7 +50,7 @@ public class Ball : MonoBehaviour
 	void Start()
 	{
 		_game = Game.instance;
-		_CABINET = Cabinet.instance;
+		_cabinet = Cabinet.instance;
 	}
 
 	public void Init( BallItemData itemData )
@@ -81,7 +81,7 @@ public class Ball : MonoBehaviour
 	void OnDestroy()
 	{
 		_game = null;
-		_CABINET = null;
+		_cabinet = null;
 	}
 
 	public void Destroy()
@@ -210,48 +210,48 @@ public class Ball : MonoBehaviour
 
 		float volume = Mathf.Min( col.relativeVelocity.sqrMagnitude * 0.5f, 10 ) * 0.05f;
 
-		if( _CABINET == null )
+		if( _cabinet == null )
 			return;
 		
 		if( layer == Globals.RIM_LAYER )
 		{
 			_ballCollision |= BallCollision.RIM;
-			_CABINET.PlayRimSound( volume );
+			_cabinet.PlayRimSound( volume );
 		}
 		else if( layer == Globals.BACKBOARD_LAYER )
 		{
 			_ballCollision |= BallCollision.BANK;
-			_CABINET.PlayBackboardSound( volume );
+			_cabinet.PlayBackboardSound( volume );
 		}
 		else if( layer == Globals.BALL_LAYER )
 		{
 			_ballCollision |= BallCollision.BALL;
-			_CABINET.PlayBallCollisionSound( volume );
+			_cabinet.PlayBallCollisionSound( volume );
 		}
 		else if( layer == Globals.CABINET_LAYER )
 		{
 			_ballCollision |= BallCollision.BANK;
-			_CABINET.PlayCabinetSound( volume );
+			_cabinet.PlayCabinetSound( volume );
 		}
 		else if( layer == Globals.FRAME_LAYER )
 		{
 			_ballCollision |= BallCollision.BANK;
 			_ballCollision |= BallCollision.SIDE;
-			_CABINET.PlayFrameSound( volume );
+			_cabinet.PlayFrameSound( volume );
 		}
 		else if( layer == Globals.HOOP_NET_LAYER )
 		{
 			if( _netSoundDelay <= 0 )
 			{
 				_netSoundDelay = 0.5f;
-				_CABINET.PlayHoopNetSound( volume );
+				_cabinet.PlayHoopNetSound( volume );
 			}
 		}
 		else if( layer == Globals.NETTING_LAYER )
 		{
 			_ballCollision |= BallCollision.BANK;
 			_ballCollision |= BallCollision.SIDE;
-			_CABINET.PlayNettingSound( volume );
+			_cabinet.PlayNettingSound( volume );
 		}
 	}
 
@@ -271,7 +271,7 @@ public class Ball : MonoBehaviour
 		int coins = 0;
 		if( isScore )
 		{
-			points = _CABINET.selectedModeSettings.baseScore;
+			points = _cabinet.selectedModeSettings.baseScore;
 			if( _ballCollision < ( BallCollision.RIM | BallCollision.BANK ) )
 			{
 				if( _ballCollision == BallCollision.RIM )
@@ -285,8 +285,8 @@ public class Ball : MonoBehaviour
 				else
 				{
 					shotType |= ShotType.Swish;
-					_CABINET.PlaySwishSound();
-					points = Mathf.CeilToInt( points * _CABINET.selectedModeSettings.swishScoreMultiplier );
+					_cabinet.PlaySwishSound();
+					points = Mathf.CeilToInt( points * _cabinet.selectedModeSettings.swishScoreMultiplier );
 				}
 			}
 			if( (_ballCollision & BallCollision.SIDE) > 0 )
@@ -298,11 +298,11 @@ public class Ball : MonoBehaviour
 			int streak = _game.currentScoreStreak;
 			if( streak >= Globals.ON_FIRE_TARGET )
 			{
-				points = Mathf.CeilToInt( points * _CABINET.selectedModeSettings.onFireMultiplier );
+				points = Mathf.CeilToInt( points * _cabinet.selectedModeSettings.onFireMultiplier );
 			}
 			else if( streak >= Globals.HEATING_UP_TARGET )
 			{
-				points = Mathf.CeilToInt( points * _CABINET.selectedModeSettings.heatingUpMultiplier );
+				points = Mathf.CeilToInt( points * _cabinet.selectedModeSettings.heatingUpMultiplier );
 			}
 
 			// coins before item multiplier
@@ -317,7 +317,7 @@ public class Ball : MonoBehaviour
 			// Check if should play nice shot sound
 			if( (shotType & ShotType.Swish) == 0 && Random.value > 0.75f )
 			{
-				_CABINET.PlayNiceShotSound();
+				_cabinet.PlayNiceShotSound();
 			}
 		}
 		else
