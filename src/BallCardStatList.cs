@@ -72,11 +72,11 @@ public class BallCardStatList : MonoBehaviour {
 	}
 	
 	public void Init () {
-		InitFullStat (BALL_COUNT_STAT_HASH, false, 0, 8f);
-		InitFullStat (AIM_STAT_HASH, false, 0, 1f);
-		InitFullStat (SCORE_MULTIPLIER_STAT_HASH, false, 0, 3f);
-		InitFullStat (CURRENCY_MULTIPLIER_STAT_HASH, false, 0, 3f);
-		InitFullStat (FREEZE_TIME_STAT_HASH, false, 0, 1.5f);
+		InitFullStat (BALL_COUNT_STAT_HASH, false, 0, BallTraits.MAX_BALL_COUNT);
+		InitFullStat (AIM_STAT_HASH, false, 0, BallTraits.MAX_AIM_ASSIST);
+		InitFullStat (SCORE_MULTIPLIER_STAT_HASH, false, 0, BallTraits.MAX_SCORE_MULTIPLIER);
+		InitFullStat (CURRENCY_MULTIPLIER_STAT_HASH, false, 0, BallTraits.MAX_CURRENCY_MULTIPLIER);
+		InitFullStat (FREEZE_TIME_STAT_HASH, false, 0, BallTraits.MAX_FREEZE_DURATION);
 		InitFullStat (LEVEL_STAT_HASH, false, 0, 1f);
 		InitFullStat (EXPERIENCE_STAT_HASH, false, 0, 1.0f, 0, 0, null, false, false);
 		InitFullStat (POINT_COST_STAT_HASH, false);
