@@ -345,24 +345,24 @@ public class InventoryModel : ScreenBaseModel {
         
         int level;
         float progress;
-        List<CollectableItemData> leftOverItems;
-        ((CollectableSelectableItem)_selectedItem).itemData.ProjectFuse(items, out level, out progress, out leftOverItems);
+        List<CollectableItemData> fusedItems;
+        ((CollectableSelectableItem)_selectedItem).itemData.ProjectFuse(items, out level, out progress, out fusedItems);
 
         _itemScrollComponent.allowAddSelected = level < ((CollectableSelectableItem)_selectedItem).itemData.maxLevel;
 
-        if (leftOverItems == null)
+        if (fusedItems == null)
         {
             if (length > 0)
             {
                 _itemScrollComponent.RemoveFromSelected((CollectableSelectableItem)senderList[length - 1]);
             }
         }
-        else if (leftOverItems.Count < items.Length)
+        else if (fusedItems.Count < items.Length)
         {
             for (int i = length - 1; i >= 0; i--)
             {
                 CollectableSelectableItem item = ((CollectableSelectableItem)senderList[i]);
-                if (!leftOverItems.Contains(item.itemData))
+                if (!fusedItems.Contains(item.itemData))
                 {
                     _itemScrollComponent.RemoveFromSelected(item);
                 }
@@ -440,8 +440,8 @@ public class InventoryModel : ScreenBaseModel {
             itemsToFuse[i] = ((CollectableSelectableItem)itemsToFuseComponent[i]).itemData;
 
         CollectableItemData collectableItem = ((CollectableSelectableItem)_selectedItem).itemData;
-        CollectableItemData[] leftoverFuse;
-        collectableItem.FuseItems(itemsToFuse, out leftoverFuse);
+        CollectableItemData[] fusedItems;
+        collectableItem.FuseItems(itemsToFuse, out fusedItems);
 
         if (collectableItem is ModItemData)
             ((ModItemData)collectableItem).SetUpgradedTraitsFromLvl(collectableItem.itemLevel);
@@ -457,8 +457,8 @@ public class InventoryModel : ScreenBaseModel {
         ParticleEffectsManager.instance.PlayParticleType(Vector3.zero, ParticleEffectsManager.PARTICLE_TYPE.Basket_Upgrade_FX, _itemStatWindow.transform, true, true);
         
         ItemManager manager = ItemManager.instance;
-        for (int i = 0, length = leftoverFuse.Length; i < length; i++)
-            manager.RemoveInventoryItem(leftoverFuse[i].generatedID);
+        for (int i = 0, length = fusedItems.Length; i < length; i++)
+            manager.RemoveInventoryItem(fusedItems[i].generatedID);
 
         SaveLoadManager.instance.SetInventoryItem(collectableItem);
         manager.DispatchInventoryEvents();
