@@ -68,32 +68,32 @@ public class CollectablesCard : MonoBehaviour {
     public void SetItemData(string name, Sprite itemImage, CollectableItemData itemData) {
         _itemImage.sprite = itemImage;
 
-        Color backColor, moreColor, textColor, pointColor;
+        Color backColor, highlightColor, textColor, pointColor;
         switch(itemData.itemGrade) {
             case CollectableItemData.ITEM_GRADE.LEGENDARY:
                 backColor = Globals.LEGENDARY_CARD_COLOR;
-                moreColor = Globals.LEGENDARY_HIGHLIGHT_COLOR;
+                highlightColor = Globals.LEGENDARY_HIGHLIGHT_COLOR;
                 textColor = Globals.LEGENDARY_TEXT_COLOR;
                 pointColor = Globals.LEGENDARY_POINT_COLOR;
                 break;
             
             case CollectableItemData.ITEM_GRADE.PLATINUM:
                 backColor = Globals.PLATINUM_CARD_COLOR;
-                moreColor = Globals.PLATINUM_HIGHLIGHT_COLOR;
+                highlightColor = Globals.PLATINUM_HIGHLIGHT_COLOR;
                 textColor = Globals.PLATINUM_TEXT_COLOR;
                 pointColor = Globals.PLATINUM_POINT_COLOR;
                 break;
             
             case CollectableItemData.ITEM_GRADE.GOLD:
                 backColor = Globals.GOLD_CARD_COLOR;
-                moreColor = Globals.GOLD_HIGHLIGHT_COLOR;
+                highlightColor = Globals.GOLD_HIGHLIGHT_COLOR;
                 textColor = Globals.GOLD_TEXT_COLOR;
                 pointColor = Globals.GOLD_POINT_COLOR;
                 break;
             
             case CollectableItemData.ITEM_GRADE.SILVER:
                 backColor = Globals.SILVER_CARD_COLOR;
-                moreColor = Globals.SILVER_HIGHLIGHT_COLOR;
+                highlightColor = Globals.SILVER_HIGHLIGHT_COLOR;
                 textColor = Globals.SILVER_TEXT_COLOR;
                 pointColor = Globals.SILVER_POINT_COLOR;
                 break;
@@ -101,7 +101,7 @@ public class CollectablesCard : MonoBehaviour {
             default:
             case CollectableItemData.ITEM_GRADE.BRONZE:
                 backColor = Globals.BRONZE_CARD_COLOR;
-                moreColor = Globals.BRONZE_HIGHLIGHT_COLOR;
+                highlightColor = Globals.BRONZE_HIGHLIGHT_COLOR;
                 textColor = Globals.BRONZE_TEXT_COLOR;
                 pointColor = Globals.BRONZE_POINT_COLOR;
                 break;
@@ -122,7 +122,7 @@ public class CollectablesCard : MonoBehaviour {
         }
 
         if (_gradeHighlightGraphic != null) {
-            _gradeHighlightGraphic.color = moreColor;
+            _gradeHighlightGraphic.color = highlightColor;
         }
 
         if (itemData is ModItemData) {
