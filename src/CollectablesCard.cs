@@ -14,11 +14,11 @@ public class CollectablesCard : MonoBehaviour {
     [SerializeField] GameObject _cardBack;
 
     void Awake() {
-        InitFullStat(BallCardStatList.BALL_COUNT_STAT_HASH, false, 0, 8);
-        InitFullStat(BallCardStatList.AIM_STAT_HASH, false, 0, 1);
-        InitFullStat(BallCardStatList.SCORE_MULTIPLIER_STAT_HASH, false, 0, 3);
-        InitFullStat(BallCardStatList.CURRENCY_MULTIPLIER_STAT_HASH, false, 0, 3);
-        InitFullStat(BallCardStatList.FREEZE_TIME_STAT_HASH, false, 0, 1.5f);
+        InitFullStat(BallCardStatList.BALL_COUNT_STAT_HASH, false, 0, BallTraits.MAX_BALL_COUNT);
+        InitFullStat(BallCardStatList.AIM_STAT_HASH, false, 0, BallTraits.MAX_AIM_ASSIST);
+        InitFullStat(BallCardStatList.SCORE_MULTIPLIER_STAT_HASH, false, 0, BallTraits.MAX_SCORE_MULTIPLIER);
+        InitFullStat(BallCardStatList.CURRENCY_MULTIPLIER_STAT_HASH, false, 0, BallTraits.MAX_CURRENCY_MULTIPLIER);
+        InitFullStat(BallCardStatList.FREEZE_TIME_STAT_HASH, false, 0, BallTraits.MAX_FREEZE_DURATION);
         InitFullStat(BallCardStatList.LEVEL_STAT_HASH, false, 0, 1);
         InitFullStat(BallCardStatList.EXPERIENCE_STAT_HASH, false, 0, 1);
 
@@ -126,20 +126,20 @@ public class CollectablesCard : MonoBehaviour {
         }
 
         if (itemData is ModItemData) {
-            InitFullStat(BallCardStatList.BALL_COUNT_STAT_HASH, true, 0, 8, itemData.GetTotalBallCount());
-            InitFullStat(BallCardStatList.AIM_STAT_HASH, true, 0, 1, itemData.GetTotalAssistedAim());
-            InitFullStat(BallCardStatList.SCORE_MULTIPLIER_STAT_HASH, true, 0, 3, itemData.GetTotalScoreMultiplier());
-            InitFullStat(BallCardStatList.CURRENCY_MULTIPLIER_STAT_HASH, true, 0, 3, itemData.GetTotalCurrencyMultiplier());
-            InitFullStat(BallCardStatList.FREEZE_TIME_STAT_HASH, true, 0, 1.5f, itemData.GetTotalFreezeDuration());
+            InitFullStat(BallCardStatList.BALL_COUNT_STAT_HASH, true, 0, BallTraits.MAX_BALL_COUNT, itemData.GetTotalBallCount());
+            InitFullStat(BallCardStatList.AIM_STAT_HASH, true, 0, BallTraits.MAX_AIM_ASSIST, itemData.GetTotalAssistedAim());
+            InitFullStat(BallCardStatList.SCORE_MULTIPLIER_STAT_HASH, true, 0, BallTraits.MAX_SCORE_MULTIPLIER, itemData.GetTotalScoreMultiplier());
+            InitFullStat(BallCardStatList.CURRENCY_MULTIPLIER_STAT_HASH, true, 0, BallTraits.MAX_CURRENCY_MULTIPLIER, itemData.GetTotalCurrencyMultiplier());
+            InitFullStat(BallCardStatList.FREEZE_TIME_STAT_HASH, true, 0, BallTraits.MAX_FREEZE_DURATION, itemData.GetTotalFreezeDuration());
             InitFullStat(BallCardStatList.LEVEL_STAT_HASH, true, 0, itemData.maxLevel, itemData.itemLevel, 0, null, false, true);
             InitFullStat(BallCardStatList.EXPERIENCE_STAT_HASH, true, 0, 1, itemData.GetNormalizedLevelProgress());
         }
         else {
-            InitFullStat(BallCardStatList.BALL_COUNT_STAT_HASH, false, 0, 8, itemData.GetBallCount(), itemData.GetTotalBallCount());
-            InitFullStat(BallCardStatList.AIM_STAT_HASH, false, 0, 1, itemData.GetAssistedAim(), itemData.GetTotalAssistedAim());
-            InitFullStat(BallCardStatList.SCORE_MULTIPLIER_STAT_HASH, false, 0, 3, itemData.GetScoreMultiplier(), itemData.GetTotalScoreMultiplier());
-            InitFullStat(BallCardStatList.CURRENCY_MULTIPLIER_STAT_HASH, false, 0, 3, itemData.GetCurrencyMultiplier(), itemData.GetTotalCurrencyMultiplier());
-            InitFullStat(BallCardStatList.FREEZE_TIME_STAT_HASH, false, 0, 1.5f, itemData.GetFreezeDuration(), itemData.GetTotalFreezeDuration());
+            InitFullStat(BallCardStatList.BALL_COUNT_STAT_HASH, false, 0, BallTraits.MAX_BALL_COUNT, itemData.GetBallCount(), itemData.GetTotalBallCount());
+            InitFullStat(BallCardStatList.AIM_STAT_HASH, false, 0, BallTraits.MAX_AIM_ASSIST, itemData.GetAssistedAim(), itemData.GetTotalAssistedAim());
+            InitFullStat(BallCardStatList.SCORE_MULTIPLIER_STAT_HASH, false, 0, BallTraits.MAX_SCORE_MULTIPLIER, itemData.GetScoreMultiplier(), itemData.GetTotalScoreMultiplier());
+            InitFullStat(BallCardStatList.CURRENCY_MULTIPLIER_STAT_HASH, false, 0, BallTraits.MAX_CURRENCY_MULTIPLIER, itemData.GetCurrencyMultiplier(), itemData.GetTotalCurrencyMultiplier());
+            InitFullStat(BallCardStatList.FREEZE_TIME_STAT_HASH, false, 0, BallTraits.MAX_FREEZE_DURATION, itemData.GetFreezeDuration(), itemData.GetTotalFreezeDuration());
             InitFullStat(BallCardStatList.LEVEL_STAT_HASH, false, 0, itemData.maxLevel, itemData.itemLevel, 0, null, false, true);
             InitFullStat(BallCardStatList.EXPERIENCE_STAT_HASH, false, 0, 1, itemData.GetNormalizedLevelProgress());
         }
