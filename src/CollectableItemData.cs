@@ -78,7 +78,7 @@ public abstract class CollectableItemData : ItemDataBase
 
     public float GetNormalizedLevelProgress()
     {
-        return (float)levelProgress / (float)GetLevelProgressTarget();
+        return (float)levelProgress / GetLevelProgressTarget();
     }
 
     public void SetNormalizedLevelProgress(float normalizedProgress)

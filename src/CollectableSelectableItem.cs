@@ -91,7 +91,7 @@ public class CollectableSelectableItem : MonoBehaviour, ISelectableItemComponent
 		if (currentCard != null) {
 
 			currentCard.gameObject.SetActive (true);
-			(transform as RectTransform).sizeDelta = (currentCard.transform as RectTransform).sizeDelta;
+			transform.sizeDelta = (currentCard.transform as RectTransform).sizeDelta;
 		}
 	}
 

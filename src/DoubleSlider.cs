@@ -218,7 +218,7 @@ public class DoubleSlider : MonoBehaviour
 
 		if( numDividers > 0 )
 		{
-			float sectSize = 1f / (float)numSections;
+			float sectSize = 1f / numSections;
 			float offset = sectSize;
 
 			if( isHorizontal )
