@@ -133,7 +133,7 @@ public class InputManagerTrueTouch : InputManagerBase
             float mod = velocityX != 0 ?
                 Mathf.Lerp( velocityX, normalizedXVelocity, swipeAveraging ) / velocityX : 1;
 
-            Vector3 debugPos = new Vector3(
+            Vector3 debugVelocity = new Vector3(
                 Mathf.Min( maxSwipeSpeed, _velocity.x ),
                 Mathf.Min( maxSwipeSpeed, _velocity.y ),
                 Mathf.Lerp( _throwForwardVelocityRange.x, _throwForwardVelocityRange.y,
@@ -144,7 +144,7 @@ public class InputManagerTrueTouch : InputManagerBase
             _velocity.z = Mathf.Lerp( _throwForwardVelocityRange.x, _throwForwardVelocityRange.y,
                     Mathf.InverseLerp( 0, maxSwipeSpeed, _velocity.y ) );
 
-            Debug.DrawRay( _currentPos, debugPos, Color.cyan, 4 );
+            Debug.DrawRay( _currentPos, debugVelocity, Color.cyan, 4 );
             Debug.DrawRay( _currentPos, _velocity, Color.magenta, 4 );
             onHandleTouchEndEvent( _velocity );
         }
