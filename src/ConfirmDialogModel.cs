@@ -14,9 +14,9 @@ public class ConfirmDialogModel : ScreenBaseModel {
 	public static ConfirmDialogModel instance {
 		get {
 			if( _instance == null ) {
-				GameObject obj = GameObject.Instantiate( Resources.Load( "UI/CustomDialog" ) ) as GameObject;
+				GameObject dialog = GameObject.Instantiate( Resources.Load( "UI/CustomDialog" ) ) as GameObject;
 
-				_instance = obj.GetComponentInChildren<ConfirmDialogModel>();
+				_instance = dialog.GetComponentInChildren<ConfirmDialogModel>();
 
 				_instance._skipStart = true;
 			}

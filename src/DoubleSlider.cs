@@ -194,10 +194,10 @@ public class DoubleSlider : MonoBehaviour
 
 		while( _dividers.Count < numDividers )
 		{
-			GameObject obj = GameObject.Instantiate( _dividerPrefab ) as GameObject;
-			obj.transform.SetParent( _dividerContainer, true );
+			GameObject divider = GameObject.Instantiate( _dividerPrefab ) as GameObject;
+			divider.transform.SetParent( _dividerContainer, true );
 
-			RectTransform rct = obj.GetComponent<RectTransform>();
+			RectTransform rct = divider.GetComponent<RectTransform>();
 			rct.localScale = new Vector3( 1f, 1f, 1f );
 
 			_dividers.Add( rct );
