@@ -265,17 +265,17 @@ public class ItemGenerationData
 		ballItemData.baseTraits.currencyMultiplier = (float)Math.Round(GetDefaultStat(itemType, BallCardStatList.CURRENCY_MULTIPLIER_STAT_HASH, itemGrade), 4);
 		ballItemData.baseTraits.freezeDuration = (float)Math.Round(GetDefaultStat(itemType, BallCardStatList.FREEZE_TIME_STAT_HASH, itemGrade), 4);
 		ballItemData.SetUpgradedTraits(BallTraits.Zero());
-		List<int> list = new List<int>((int)itemGrade);
+		List<int> chosenStats = new List<int>((int)itemGrade);
 		int i = 0;
-		for (int capacity = list.Capacity; i < capacity; i++)
+		for (int capacity = chosenStats.Capacity; i < capacity; i++)
 		{
 			int randomModifyableStat = ballItemData.GetRandomModifyableStat();
-			while (list.Contains(randomModifyableStat))
+			while (chosenStats.Contains(randomModifyableStat))
 			{
 				randomModifyableStat = ballItemData.GetRandomModifyableStat();
 			}
 			ballItemData.SetTraitFromStatID(randomModifyableStat, GetStatInRange(itemType, randomModifyableStat, itemGrade));
-			list.Add(randomModifyableStat);
+			chosenStats.Add(randomModifyableStat);
 		}
 		ItemDataBase itemDataBase = ballItemResourceList[UnityEngine.Random.Range(0, ballItemResourceList.Count)];
 		ballItemData.id = itemDataBase.id;
@@ -351,26 +351,26 @@ public class ItemGenerationData
 		modItemData.SetNormalizedLevelProgress(0f);
 		modItemData.baseTraits = BallTraits.Zero();
 		modItemData.SetUpgradedTraits(BallTraits.Zero());
-		List<int> list = new List<int>((int)itemGrade);
-		int num = 0;
+		List<int> chosenStats = new List<int>((int)itemGrade);
+		int firstStat = 0;
 		int i = 0;
-		for (int capacity = list.Capacity; i < capacity; i++)
+		for (int capacity = chosenStats.Capacity; i < capacity; i++)
 		{
-			int num2 = 0;
-			bool flag = false;
-			while (!flag)
+			int stat = 0;
+			bool statFound = false;
+			while (!statFound)
 			{
-				num2 = modItemData.GetRandomModifyableStat();
-				if (!list.Contains(num2) && (num != 0 || num2 != BallCardStatList.LEVEL_STAT_HASH))
+				stat = modItemData.GetRandomModifyableStat();
+				if (!chosenStats.Contains(stat) && (firstStat != 0 || stat != BallCardStatList.LEVEL_STAT_HASH))
 				{
-					flag = true;
+					statFound = true;
 				}
 			}
-			num = ((num == 0) ? num2 : num);
-			modItemData.SetTraitFromStatID(num2, GetStatInRange(itemType, num2, itemGrade));
-			list.Add(num2);
+			firstStat = ((firstStat == 0) ? stat : firstStat);
+			modItemData.SetTraitFromStatID(stat, GetStatInRange(itemType, stat, itemGrade));
+			chosenStats.Add(stat);
 		}
-		ItemDataBase itemDataBase = modItemResourceList[Mathf.Clamp(GetResourceIndex(num), 0, modItemResourceList.Count - 1)];
+		ItemDataBase itemDataBase = modItemResourceList[Mathf.Clamp(GetResourceIndex(firstStat), 0, modItemResourceList.Count - 1)];
 		modItemData.id = itemDataBase.id;
 		modItemData.resourceID = itemDataBase.resourceID;
 		modItemData.stringNameID = itemDataBase.stringNameID;
