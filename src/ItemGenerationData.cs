@@ -408,88 +408,88 @@ public class ItemGenerationData
 
 	public int GetTotalModCost(ModItemData itemData)
 	{
-		int num = 0;
+		int totalCost = 0;
 		switch (itemData.itemGrade)
 		{
 		case CollectableItemData.ITEM_GRADE.PLATINUM:
-			num = GetModStatPointCost(itemData.baseTraits, platinumModStatRanges) + platinumPointCost;
+			totalCost = GetModStatPointCost(itemData.baseTraits, platinumModStatRanges) + platinumPointCost;
 			break;
 		case CollectableItemData.ITEM_GRADE.GOLD:
-			num = GetModStatPointCost(itemData.baseTraits, goldModStatRanges) + goldPointCost;
+			totalCost = GetModStatPointCost(itemData.baseTraits, goldModStatRanges) + goldPointCost;
 			break;
 		case CollectableItemData.ITEM_GRADE.SILVER:
-			num = GetModStatPointCost(itemData.baseTraits, silverModStatRanges) + silverPointCost;
+			totalCost = GetModStatPointCost(itemData.baseTraits, silverModStatRanges) + silverPointCost;
 			break;
 		case CollectableItemData.ITEM_GRADE.BRONZE:
-			num = GetModStatPointCost(itemData.baseTraits, bronzeModStatRanges) + bronzePointCost;
+			totalCost = GetModStatPointCost(itemData.baseTraits, bronzeModStatRanges) + bronzePointCost;
 			break;
 		}
-		return num;
+		return totalCost;
 	}
 
 	private int GetModStatPointCost(BallTraits ballTraits, StatListRange listRange)
 	{
-		int num = 0;
+		int pointCost = 0;
 		if (ballTraits.ballCount > listRange.ballCountRange.defaultValue)
 		{
-			num += ballCountPointCost;
+			pointCost += ballCountPointCost;
 		}
 		if (ballTraits.assistedAim > listRange.aimAssistRange.defaultValue)
 		{
-			num += aimAssistPointCost;
+			pointCost += aimAssistPointCost;
 		}
 		if (ballTraits.scoreMultiplier > listRange.scoreMultiplierRange.defaultValue)
 		{
-			num += scoreMultPointCost;
+			pointCost += scoreMultPointCost;
 		}
 		if (ballTraits.currencyMultiplier > listRange.currencyMultiplierRange.defaultValue)
 		{
-			num += currencyMultPointCost;
+			pointCost += currencyMultPointCost;
 		}
 		if (ballTraits.freezeDuration > listRange.freezeDurationRange.defaultValue)
 		{
-			num += timePointCost;
+			pointCost += timePointCost;
 		}
-		return num;
+		return pointCost;
 	}
 
 	private int GetBallStatPoints(BallTraits ballTraits, StatListRange listRange)
 	{
-		int num = 0;
+		int points = 0;
 		if (ballTraits.ballCount > listRange.ballCountRange.defaultValue)
 		{
-			num += aimAssistPointCost - ballCountPointCost;
+			points += aimAssistPointCost - ballCountPointCost;
 		}
 		if (ballTraits.scoreMultiplier > listRange.scoreMultiplierRange.defaultValue)
 		{
-			num += aimAssistPointCost - scoreMultPointCost;
+			points += aimAssistPointCost - scoreMultPointCost;
 		}
 		if (ballTraits.currencyMultiplier > listRange.currencyMultiplierRange.defaultValue)
 		{
-			num += aimAssistPointCost - currencyMultPointCost;
+			points += aimAssistPointCost - currencyMultPointCost;
 		}
-		return num;
+		return points;
 	}
 
 	public int GetBallItemPointValue(BallItemData itemData)
 	{
-		int num = 0;
+		int pointValue = 0;
 		switch (itemData.itemGrade)
 		{
 		case CollectableItemData.ITEM_GRADE.PLATINUM:
-			num = platinumBallPoints + GetBallStatPoints(itemData.baseTraits, _ballStatListMap[itemData.itemGrade]);
+			pointValue = platinumBallPoints + GetBallStatPoints(itemData.baseTraits, _ballStatListMap[itemData.itemGrade]);
 			break;
 		case CollectableItemData.ITEM_GRADE.GOLD:
-			num = goldBallPoints + GetBallStatPoints(itemData.baseTraits, _ballStatListMap[itemData.itemGrade]);
+			pointValue = goldBallPoints + GetBallStatPoints(itemData.baseTraits, _ballStatListMap[itemData.itemGrade]);
 			break;
 		case CollectableItemData.ITEM_GRADE.SILVER:
-			num = silverBallPoints + GetBallStatPoints(itemData.baseTraits, _ballStatListMap[itemData.itemGrade]);
+			pointValue = silverBallPoints + GetBallStatPoints(itemData.baseTraits, _ballStatListMap[itemData.itemGrade]);
 			break;
 		case CollectableItemData.ITEM_GRADE.BRONZE:
-			num = bronzeBallPoints + GetBallStatPoints(itemData.baseTraits, _ballStatListMap[itemData.itemGrade]);
+			pointValue = bronzeBallPoints + GetBallStatPoints(itemData.baseTraits, _ballStatListMap[itemData.itemGrade]);
 			break;
 		}
-		return num;
+		return pointValue;
 	}
 
 	public CollectableItemData GenerateItemData(InventoryItemData inventoryData)
@@ -542,12 +542,12 @@ public class ItemGenerationData
 
 	public CollectableItemData[] GenerateRandomItems(CollectableItemData.ITEM_GRADE itemGrade, int numItems)
 	{
-		CollectableItemData[] array = new CollectableItemData[numItems];
+		CollectableItemData[] items = new CollectableItemData[numItems];
 		for (int i = 0; i < numItems; i++)
 		{
-			array[i] = GenerateRandomItem(itemGrade);
+			items[i] = GenerateRandomItem(itemGrade);
 		}
-		return array;
+		return items;
 	}
 
 	public static int GenerateUniqueID(CollectableItemData itemData)
