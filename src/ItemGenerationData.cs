@@ -206,8 +206,7 @@ public class ItemGenerationData
 		{
 			return GenerateTesterRewardBall(itemData);
 		}
-		BallItemData result = new BallItemData();
-		return result;
+		return new BallItemData();
 	}
 
 	public BallItemData GenerateRegularBallItemData(InventoryItemData itemData)
