@@ -518,7 +518,7 @@ public class ItemGenerationData
 
 	public CollectableItemData GenerateRandomItem(CollectableItemData.ITEM_GRADE itemGrade)
 	{
-		UnityEngine.Random.seed = (int)((long)UnityEngine.Random.Range(int.MinValue, int.MaxValue) + DateTime.Now.Ticks);
+		UnityEngine.Random.seed = (int)(UnityEngine.Random.Range(int.MinValue, int.MaxValue) + DateTime.Now.Ticks);
 		if (UnityEngine.Random.value < normalizedBallPercentage)
 		{
 			return GenerateBallItemData(itemGrade);
@@ -554,7 +554,7 @@ public class ItemGenerationData
 		if (itemData.generatedID == 0)
 		{
 			long ticks = DateTime.Now.Ticks;
-			UnityEngine.Random.seed = (int)((long)UnityEngine.Random.Range(int.MinValue, int.MaxValue) + DateTime.Now.Ticks);
+			UnityEngine.Random.seed = (int)(UnityEngine.Random.Range(int.MinValue, int.MaxValue) + DateTime.Now.Ticks);
 			return string.Format("{0}|{1}|{2}|{3}|{4}|{5}", itemData.id, ticks, itemData.itemGrade, UnityEngine.Random.Range(int.MinValue, int.MaxValue), itemData.GetType(), ++UNIQUEID_OFFSET).GetHashCode();
 		}
 		return itemData.generatedID;
