@@ -110,31 +110,31 @@ public class ModItemData : CollectableItemData{
 	public int GetBallCountFromLevel(int lvl){
 		int baseValue = GetBallCount();
 		
-		return baseValue > 0 ? Mathf.Min(GetBallCount() + lvl, 8) : 0;
+		return baseValue > 0 ? Mathf.Min(GetBallCount() + lvl, BallTraits.MAX_BALL_COUNT) : 0;
 	}//GetBallCountFromLevel()
 	
 	public float GetAssistedAimFromLevel(int lvl){
 		float baseValue = GetAssistedAim();
 		
-		return Mathf.Min(baseValue + (baseValue * lvl), 1);
+		return Mathf.Min(baseValue + (baseValue * lvl), BallTraits.MAX_AIM_ASSIST);
 	}//GetAssistedAimFromLevel()
 	
 	public float GetScoreMultFromLevel(int lvl){
 		float baseValue = GetScoreMultiplier();
 		
-		return Mathf.Min(baseValue + (baseValue * lvl), 3);
+		return Mathf.Min(baseValue + (baseValue * lvl), BallTraits.MAX_SCORE_MULTIPLIER);
 	}//GetScoreMultFromLevel()
 	
 	public float GetCurrencyMultFromLevel(int lvl){
 		float baseValue = GetCurrencyMultiplier();
 		
-		return Mathf.Min(baseValue + (baseValue * lvl), 3);
+		return Mathf.Min(baseValue + (baseValue * lvl), BallTraits.MAX_CURRENCY_MULTIPLIER);
 	}//GetCurrencyMultFromLevel()
 
 	public float GetFreezeDurationFromLevel(int lvl){
 		float baseValue = GetFreezeDuration();
 		
-		return Mathf.Min(baseValue + (baseValue * lvl), 1.5f);
+		return Mathf.Min(baseValue + (baseValue * lvl), BallTraits.MAX_FREEZE_DURATION);
 	}//GetFreezeDurationFromLevel()
 	
 }//ModItemData
