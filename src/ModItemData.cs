@@ -50,7 +50,7 @@ public class ModItemData : CollectableItemData{
 		Dictionary<int, float> values = new Dictionary<int, float>();
 		
 		if(baseTraits.ballCount > 0){
-			values.Add(BallCardStatList.BALL_COUNT_STAT_HASH, (float)GetTotalBallCount());
+			values.Add(BallCardStatList.BALL_COUNT_STAT_HASH, GetTotalBallCount());
 		}
 		
 		if(baseTraits.assistedAim > 0){
@@ -76,7 +76,7 @@ public class ModItemData : CollectableItemData{
 		Dictionary<int, float> values = new Dictionary<int, float>();
 		
 		if(baseTraits.ballCount > 0){
-			values.Add(BallCardStatList.BALL_COUNT_STAT_HASH, (float)GetBallCountFromLevel(lvl));
+			values.Add(BallCardStatList.BALL_COUNT_STAT_HASH, GetBallCountFromLevel(lvl));
 		}
 		
 		if(baseTraits.assistedAim > 0){
