@@ -17,7 +17,7 @@ public class LoadingModel : MonoBehaviour {
 		Destroy(transform.root.gameObject);
 	}
 	void OnLevelWasLoaded(int level) {
-		if(level == 1) {
+		if(level == (int)SCENE.Scene_Loading) {
 			StartCoroutine(LoadScene(MainModel.instance.sceneIndexToLoad));
 		}
 	}

@@ -175,20 +175,20 @@ public class MainModel : MonoBehaviour {
 	public void LoadTitle() {
 		if(!_loadingScene) {
 			PauseGame(false);
-			LoadScene(2);
+			LoadScene((int)SCENE.Scene_Title);
 		}
 	}
 
 	public void LoadGame() {
 		if(!_loadingScene) {
-			LoadScene(3);
+			LoadScene((int)SCENE.Scene_Game);
 		}
 	}
 
 	private void LoadScene(int sceneIndex) {
 		_loadingScene = true;
 		_sceneIndexToLoad = sceneIndex;
-		SceneManager.LoadScene(1);
+		SceneManager.LoadScene((int)SCENE.Scene_Loading);
 	}
 
 	void OnLevelWasLoaded(int level) {
