@@ -176,15 +176,15 @@ public class TaskRequirement{
 	private void RegisterShotNormal(ShotType shotType){
 		if(_requirement == TASK_REQUIREMENT.SHOT_TYPE){
 			SetProgress(shotType);
-		}else if(((_requirement == TASK_REQUIREMENT.MAKE_SHOTS ? 1 : 2) & (int)shotType) > 0){
+		}else if(((_requirement == TASK_REQUIREMENT.MAKE_SHOTS ? (int)ShotType.Hit : (int)ShotType.Miss) & (int)shotType) > 0){
 			IncrementProgress(1);
 		}
 	}//RegisterShotNormal()
 	
 	private void RegisterShotConsecutive(ShotType shotType){
-		if(_requirement == TASK_REQUIREMENT.MAKE_SHOTS && (2 & (int)shotType) > 0){
+		if(_requirement == TASK_REQUIREMENT.MAKE_SHOTS && ((int)ShotType.Miss & (int)shotType) > 0){
 			SetProgress(0d);
-		}else if(_requirement == TASK_REQUIREMENT.MISS_SHOTS && (1 & (int)shotType) > 0){
+		}else if(_requirement == TASK_REQUIREMENT.MISS_SHOTS && ((int)ShotType.Hit & (int)shotType) > 0){
 			SetProgress(0d);
 		}else{
 			IncrementProgress(1);
