@@ -201,7 +201,7 @@ public class TaskRequirement{
 	}//IncrementCount()
 	
 	private void SetCount(UnityEngine.Object sender, int count){
-		SetProgress((double)count);
+		SetProgress(count);
 		
 		if(_taskData.passEventToAllRequirements){
 			_taskData.PassEventToAllRequirements(this, count);
