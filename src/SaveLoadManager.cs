@@ -119,12 +119,12 @@ public class SaveLoadManager : SaveLoad
 
 	public void LoadData()
 	{
-		string[] hashPhrases;
+		string[] tags;
 		string jsonData;
 		
 		// The file sits under Application.persistentDataPath; when the read fails, the current
 		// record is kept unchanged.
-		bool isLoaded = SaveLoad.LoadData(Application.persistentDataPath + "/" + SaveLoad.SAVE_LOAD_FILENAME, out hashPhrases, out jsonData);
+		bool isLoaded = SaveLoad.LoadData(Application.persistentDataPath + "/" + SaveLoad.SAVE_LOAD_FILENAME, out tags, out jsonData);
 		if(isLoaded) 
 		{
 			_accountData = JsonUtil.FromJson<AccountData>(jsonData, ref isLoaded);
