@@ -52,7 +52,7 @@ public class TaskManager : MonoBehaviour
     /// </summary>
     public void LoadTaskData()
     {
-        _taskListData = _taskListData = Utilities.LoadJDFObjectFromResources<TaskListData>("TaskTracking/TaskListData");
+        _taskListData = Utilities.LoadJDFObjectFromResources<TaskListData>("TaskTracking/TaskListData");
 
         var saveLoadManager = SaveLoadManager.instance;
         for (int i = 0, iLen = achievementData.Count; i < iLen; ++i)
