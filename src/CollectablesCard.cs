@@ -14,11 +14,11 @@ public class CollectablesCard : MonoBehaviour {
     [SerializeField] GameObject _cardBack;
 
     void Awake() {
-        InitFullStat(BallCardStatList.BALL_COUNT_STAT_HASH, false, 0, 8);
-        InitFullStat(BallCardStatList.AIM_STAT_HASH, false, 0, 1);
-        InitFullStat(BallCardStatList.SCORE_MULTIPLIER_STAT_HASH, false, 0, 3);
-        InitFullStat(BallCardStatList.CURRENCY_MULTIPLIER_STAT_HASH, false, 0, 3);
-        InitFullStat(BallCardStatList.FREEZE_TIME_STAT_HASH, false, 0, 1.5f);
+        InitFullStat(BallCardStatList.BALL_COUNT_STAT_HASH, false, 0, BallTraits.MAX_BALL_COUNT);
+        InitFullStat(BallCardStatList.AIM_STAT_HASH, false, 0, BallTraits.MAX_AIM_ASSIST);
+        InitFullStat(BallCardStatList.SCORE_MULTIPLIER_STAT_HASH, false, 0, BallTraits.MAX_SCORE_MULTIPLIER);
+        InitFullStat(BallCardStatList.CURRENCY_MULTIPLIER_STAT_HASH, false, 0, BallTraits.MAX_CURRENCY_MULTIPLIER);
+        InitFullStat(BallCardStatList.FREEZE_TIME_STAT_HASH, false, 0, BallTraits.MAX_FREEZE_DURATION);
         InitFullStat(BallCardStatList.LEVEL_STAT_HASH, false, 0, 1);
         InitFullStat(BallCardStatList.EXPERIENCE_STAT_HASH, false, 0, 1);
 
@@ -68,32 +68,32 @@ public class CollectablesCard : MonoBehaviour {
     public void SetItemData(string name, Sprite itemImage, CollectableItemData itemData) {
         _itemImage.sprite = itemImage;
 
-        Color backColor, moreColor, textColor, pointColor;
+        Color backColor, highlightColor, textColor, pointColor;
         switch(itemData.itemGrade) {
             case CollectableItemData.ITEM_GRADE.LEGENDARY:
                 backColor = Globals.LEGENDARY_CARD_COLOR;
-                moreColor = Globals.LEGENDARY_HIGHLIGHT_COLOR;
+                highlightColor = Globals.LEGENDARY_HIGHLIGHT_COLOR;
                 textColor = Globals.LEGENDARY_TEXT_COLOR;
                 pointColor = Globals.LEGENDARY_POINT_COLOR;
                 break;
             
             case CollectableItemData.ITEM_GRADE.PLATINUM:
                 backColor = Globals.PLATINUM_CARD_COLOR;
-                moreColor = Globals.PLATINUM_HIGHLIGHT_COLOR;
+                highlightColor = Globals.PLATINUM_HIGHLIGHT_COLOR;
                 textColor = Globals.PLATINUM_TEXT_COLOR;
                 pointColor = Globals.PLATINUM_POINT_COLOR;
                 break;
             
             case CollectableItemData.ITEM_GRADE.GOLD:
                 backColor = Globals.GOLD_CARD_COLOR;
-                moreColor = Globals.GOLD_HIGHLIGHT_COLOR;
+                highlightColor = Globals.GOLD_HIGHLIGHT_COLOR;
                 textColor = Globals.GOLD_TEXT_COLOR;
                 pointColor = Globals.GOLD_POINT_COLOR;
                 break;
             
             case CollectableItemData.ITEM_GRADE.SILVER:
                 backColor = Globals.SILVER_CARD_COLOR;
-                moreColor = Globals.SILVER_HIGHLIGHT_COLOR;
+                highlightColor = Globals.SILVER_HIGHLIGHT_COLOR;
                 textColor = Globals.SILVER_TEXT_COLOR;
                 pointColor = Globals.SILVER_POINT_COLOR;
                 break;
@@ -101,7 +101,7 @@ public class CollectablesCard : MonoBehaviour {
             default:
             case CollectableItemData.ITEM_GRADE.BRONZE:
                 backColor = Globals.BRONZE_CARD_COLOR;
-                moreColor = Globals.BRONZE_HIGHLIGHT_COLOR;
+                highlightColor = Globals.BRONZE_HIGHLIGHT_COLOR;
                 textColor = Globals.BRONZE_TEXT_COLOR;
                 pointColor = Globals.BRONZE_POINT_COLOR;
                 break;
@@ -122,24 +122,24 @@ public class CollectablesCard : MonoBehaviour {
         }
 
         if (_gradeHighlightGraphic != null) {
-            _gradeHighlightGraphic.color = moreColor;
+            _gradeHighlightGraphic.color = highlightColor;
         }
 
         if (itemData is ModItemData) {
-            InitFullStat(BallCardStatList.BALL_COUNT_STAT_HASH, true, 0, 8, itemData.GetTotalBallCount());
-            InitFullStat(BallCardStatList.AIM_STAT_HASH, true, 0, 1, itemData.GetTotalAssistedAim());
-            InitFullStat(BallCardStatList.SCORE_MULTIPLIER_STAT_HASH, true, 0, 3, itemData.GetTotalScoreMultiplier());
-            InitFullStat(BallCardStatList.CURRENCY_MULTIPLIER_STAT_HASH, true, 0, 3, itemData.GetTotalCurrencyMultiplier());
-            InitFullStat(BallCardStatList.FREEZE_TIME_STAT_HASH, true, 0, 1.5f, itemData.GetTotalFreezeDuration());
+            InitFullStat(BallCardStatList.BALL_COUNT_STAT_HASH, true, 0, BallTraits.MAX_BALL_COUNT, itemData.GetTotalBallCount());
+            InitFullStat(BallCardStatList.AIM_STAT_HASH, true, 0, BallTraits.MAX_AIM_ASSIST, itemData.GetTotalAssistedAim());
+            InitFullStat(BallCardStatList.SCORE_MULTIPLIER_STAT_HASH, true, 0, BallTraits.MAX_SCORE_MULTIPLIER, itemData.GetTotalScoreMultiplier());
+            InitFullStat(BallCardStatList.CURRENCY_MULTIPLIER_STAT_HASH, true, 0, BallTraits.MAX_CURRENCY_MULTIPLIER, itemData.GetTotalCurrencyMultiplier());
+            InitFullStat(BallCardStatList.FREEZE_TIME_STAT_HASH, true, 0, BallTraits.MAX_FREEZE_DURATION, itemData.GetTotalFreezeDuration());
             InitFullStat(BallCardStatList.LEVEL_STAT_HASH, true, 0, itemData.maxLevel, itemData.itemLevel, 0, null, false, true);
             InitFullStat(BallCardStatList.EXPERIENCE_STAT_HASH, true, 0, 1, itemData.GetNormalizedLevelProgress());
         }
         else {
-            InitFullStat(BallCardStatList.BALL_COUNT_STAT_HASH, false, 0, 8, itemData.GetBallCount(), itemData.GetTotalBallCount());
-            InitFullStat(BallCardStatList.AIM_STAT_HASH, false, 0, 1, itemData.GetAssistedAim(), itemData.GetTotalAssistedAim());
-            InitFullStat(BallCardStatList.SCORE_MULTIPLIER_STAT_HASH, false, 0, 3, itemData.GetScoreMultiplier(), itemData.GetTotalScoreMultiplier());
-            InitFullStat(BallCardStatList.CURRENCY_MULTIPLIER_STAT_HASH, false, 0, 3, itemData.GetCurrencyMultiplier(), itemData.GetTotalCurrencyMultiplier());
-            InitFullStat(BallCardStatList.FREEZE_TIME_STAT_HASH, false, 0, 1.5f, itemData.GetFreezeDuration(), itemData.GetTotalFreezeDuration());
+            InitFullStat(BallCardStatList.BALL_COUNT_STAT_HASH, false, 0, BallTraits.MAX_BALL_COUNT, itemData.GetBallCount(), itemData.GetTotalBallCount());
+            InitFullStat(BallCardStatList.AIM_STAT_HASH, false, 0, BallTraits.MAX_AIM_ASSIST, itemData.GetAssistedAim(), itemData.GetTotalAssistedAim());
+            InitFullStat(BallCardStatList.SCORE_MULTIPLIER_STAT_HASH, false, 0, BallTraits.MAX_SCORE_MULTIPLIER, itemData.GetScoreMultiplier(), itemData.GetTotalScoreMultiplier());
+            InitFullStat(BallCardStatList.CURRENCY_MULTIPLIER_STAT_HASH, false, 0, BallTraits.MAX_CURRENCY_MULTIPLIER, itemData.GetCurrencyMultiplier(), itemData.GetTotalCurrencyMultiplier());
+            InitFullStat(BallCardStatList.FREEZE_TIME_STAT_HASH, false, 0, BallTraits.MAX_FREEZE_DURATION, itemData.GetFreezeDuration(), itemData.GetTotalFreezeDuration());
             InitFullStat(BallCardStatList.LEVEL_STAT_HASH, false, 0, itemData.maxLevel, itemData.itemLevel, 0, null, false, true);
             InitFullStat(BallCardStatList.EXPERIENCE_STAT_HASH, false, 0, 1, itemData.GetNormalizedLevelProgress());
         }

@@ -206,8 +206,7 @@ public class ItemGenerationData
 		{
 			return GenerateTesterRewardBall(itemData);
 		}
-		BallItemData result = new BallItemData();
-		return result;
+		return new BallItemData();
 	}
 
 	public BallItemData GenerateRegularBallItemData(InventoryItemData itemData)
@@ -265,17 +264,17 @@ public class ItemGenerationData
 		ballItemData.baseTraits.currencyMultiplier = (float)Math.Round(GetDefaultStat(itemType, BallCardStatList.CURRENCY_MULTIPLIER_STAT_HASH, itemGrade), 4);
 		ballItemData.baseTraits.freezeDuration = (float)Math.Round(GetDefaultStat(itemType, BallCardStatList.FREEZE_TIME_STAT_HASH, itemGrade), 4);
 		ballItemData.SetUpgradedTraits(BallTraits.Zero());
-		List<int> list = new List<int>((int)itemGrade);
+		List<int> chosenStats = new List<int>((int)itemGrade);
 		int i = 0;
-		for (int capacity = list.Capacity; i < capacity; i++)
+		for (int capacity = chosenStats.Capacity; i < capacity; i++)
 		{
 			int randomModifyableStat = ballItemData.GetRandomModifyableStat();
-			while (list.Contains(randomModifyableStat))
+			while (chosenStats.Contains(randomModifyableStat))
 			{
 				randomModifyableStat = ballItemData.GetRandomModifyableStat();
 			}
 			ballItemData.SetTraitFromStatID(randomModifyableStat, GetStatInRange(itemType, randomModifyableStat, itemGrade));
-			list.Add(randomModifyableStat);
+			chosenStats.Add(randomModifyableStat);
 		}
 		ItemDataBase itemDataBase = ballItemResourceList[UnityEngine.Random.Range(0, ballItemResourceList.Count)];
 		ballItemData.id = itemDataBase.id;
@@ -351,26 +350,26 @@ public class ItemGenerationData
 		modItemData.SetNormalizedLevelProgress(0f);
 		modItemData.baseTraits = BallTraits.Zero();
 		modItemData.SetUpgradedTraits(BallTraits.Zero());
-		List<int> list = new List<int>((int)itemGrade);
-		int num = 0;
+		List<int> chosenStats = new List<int>((int)itemGrade);
+		int firstStat = 0;
 		int i = 0;
-		for (int capacity = list.Capacity; i < capacity; i++)
+		for (int capacity = chosenStats.Capacity; i < capacity; i++)
 		{
-			int num2 = 0;
-			bool flag = false;
-			while (!flag)
+			int stat = 0;
+			bool statFound = false;
+			while (!statFound)
 			{
-				num2 = modItemData.GetRandomModifyableStat();
-				if (!list.Contains(num2) && (num != 0 || num2 != BallCardStatList.LEVEL_STAT_HASH))
+				stat = modItemData.GetRandomModifyableStat();
+				if (!chosenStats.Contains(stat) && (firstStat != 0 || stat != BallCardStatList.LEVEL_STAT_HASH))
 				{
-					flag = true;
+					statFound = true;
 				}
 			}
-			num = ((num == 0) ? num2 : num);
-			modItemData.SetTraitFromStatID(num2, GetStatInRange(itemType, num2, itemGrade));
-			list.Add(num2);
+			firstStat = ((firstStat == 0) ? stat : firstStat);
+			modItemData.SetTraitFromStatID(stat, GetStatInRange(itemType, stat, itemGrade));
+			chosenStats.Add(stat);
 		}
-		ItemDataBase itemDataBase = modItemResourceList[Mathf.Clamp(GetResourceIndex(num), 0, modItemResourceList.Count - 1)];
+		ItemDataBase itemDataBase = modItemResourceList[Mathf.Clamp(GetResourceIndex(firstStat), 0, modItemResourceList.Count - 1)];
 		modItemData.id = itemDataBase.id;
 		modItemData.resourceID = itemDataBase.resourceID;
 		modItemData.stringNameID = itemDataBase.stringNameID;
@@ -408,88 +407,88 @@ public class ItemGenerationData
 
 	public int GetTotalModCost(ModItemData itemData)
 	{
-		int num = 0;
+		int totalCost = 0;
 		switch (itemData.itemGrade)
 		{
 		case CollectableItemData.ITEM_GRADE.PLATINUM:
-			num = GetModStatPointCost(itemData.baseTraits, platinumModStatRanges) + platinumPointCost;
+			totalCost = GetModStatPointCost(itemData.baseTraits, platinumModStatRanges) + platinumPointCost;
 			break;
 		case CollectableItemData.ITEM_GRADE.GOLD:
-			num = GetModStatPointCost(itemData.baseTraits, goldModStatRanges) + goldPointCost;
+			totalCost = GetModStatPointCost(itemData.baseTraits, goldModStatRanges) + goldPointCost;
 			break;
 		case CollectableItemData.ITEM_GRADE.SILVER:
-			num = GetModStatPointCost(itemData.baseTraits, silverModStatRanges) + silverPointCost;
+			totalCost = GetModStatPointCost(itemData.baseTraits, silverModStatRanges) + silverPointCost;
 			break;
 		case CollectableItemData.ITEM_GRADE.BRONZE:
-			num = GetModStatPointCost(itemData.baseTraits, bronzeModStatRanges) + bronzePointCost;
+			totalCost = GetModStatPointCost(itemData.baseTraits, bronzeModStatRanges) + bronzePointCost;
 			break;
 		}
-		return num;
+		return totalCost;
 	}
 
 	private int GetModStatPointCost(BallTraits ballTraits, StatListRange listRange)
 	{
-		int num = 0;
+		int pointCost = 0;
 		if (ballTraits.ballCount > listRange.ballCountRange.defaultValue)
 		{
-			num += ballCountPointCost;
+			pointCost += ballCountPointCost;
 		}
 		if (ballTraits.assistedAim > listRange.aimAssistRange.defaultValue)
 		{
-			num += aimAssistPointCost;
+			pointCost += aimAssistPointCost;
 		}
 		if (ballTraits.scoreMultiplier > listRange.scoreMultiplierRange.defaultValue)
 		{
-			num += scoreMultPointCost;
+			pointCost += scoreMultPointCost;
 		}
 		if (ballTraits.currencyMultiplier > listRange.currencyMultiplierRange.defaultValue)
 		{
-			num += currencyMultPointCost;
+			pointCost += currencyMultPointCost;
 		}
 		if (ballTraits.freezeDuration > listRange.freezeDurationRange.defaultValue)
 		{
-			num += timePointCost;
+			pointCost += timePointCost;
 		}
-		return num;
+		return pointCost;
 	}
 
 	private int GetBallStatPoints(BallTraits ballTraits, StatListRange listRange)
 	{
-		int num = 0;
+		int points = 0;
 		if (ballTraits.ballCount > listRange.ballCountRange.defaultValue)
 		{
-			num += aimAssistPointCost - ballCountPointCost;
+			points += aimAssistPointCost - ballCountPointCost;
 		}
 		if (ballTraits.scoreMultiplier > listRange.scoreMultiplierRange.defaultValue)
 		{
-			num += aimAssistPointCost - scoreMultPointCost;
+			points += aimAssistPointCost - scoreMultPointCost;
 		}
 		if (ballTraits.currencyMultiplier > listRange.currencyMultiplierRange.defaultValue)
 		{
-			num += aimAssistPointCost - currencyMultPointCost;
+			points += aimAssistPointCost - currencyMultPointCost;
 		}
-		return num;
+		return points;
 	}
 
 	public int GetBallItemPointValue(BallItemData itemData)
 	{
-		int num = 0;
+		int pointValue = 0;
 		switch (itemData.itemGrade)
 		{
 		case CollectableItemData.ITEM_GRADE.PLATINUM:
-			num = platinumBallPoints + GetBallStatPoints(itemData.baseTraits, _ballStatListMap[itemData.itemGrade]);
+			pointValue = platinumBallPoints + GetBallStatPoints(itemData.baseTraits, _ballStatListMap[itemData.itemGrade]);
 			break;
 		case CollectableItemData.ITEM_GRADE.GOLD:
-			num = goldBallPoints + GetBallStatPoints(itemData.baseTraits, _ballStatListMap[itemData.itemGrade]);
+			pointValue = goldBallPoints + GetBallStatPoints(itemData.baseTraits, _ballStatListMap[itemData.itemGrade]);
 			break;
 		case CollectableItemData.ITEM_GRADE.SILVER:
-			num = silverBallPoints + GetBallStatPoints(itemData.baseTraits, _ballStatListMap[itemData.itemGrade]);
+			pointValue = silverBallPoints + GetBallStatPoints(itemData.baseTraits, _ballStatListMap[itemData.itemGrade]);
 			break;
 		case CollectableItemData.ITEM_GRADE.BRONZE:
-			num = bronzeBallPoints + GetBallStatPoints(itemData.baseTraits, _ballStatListMap[itemData.itemGrade]);
+			pointValue = bronzeBallPoints + GetBallStatPoints(itemData.baseTraits, _ballStatListMap[itemData.itemGrade]);
 			break;
 		}
-		return num;
+		return pointValue;
 	}
 
 	public CollectableItemData GenerateItemData(InventoryItemData inventoryData)
@@ -519,7 +518,7 @@ public class ItemGenerationData
 
 	public CollectableItemData GenerateRandomItem(CollectableItemData.ITEM_GRADE itemGrade)
 	{
-		UnityEngine.Random.seed = (int)((long)UnityEngine.Random.Range(int.MinValue, int.MaxValue) + DateTime.Now.Ticks);
+		UnityEngine.Random.seed = (int)(UnityEngine.Random.Range(int.MinValue, int.MaxValue) + DateTime.Now.Ticks);
 		if (UnityEngine.Random.value < normalizedBallPercentage)
 		{
 			return GenerateBallItemData(itemGrade);
@@ -542,12 +541,12 @@ public class ItemGenerationData
 
 	public CollectableItemData[] GenerateRandomItems(CollectableItemData.ITEM_GRADE itemGrade, int numItems)
 	{
-		CollectableItemData[] array = new CollectableItemData[numItems];
+		CollectableItemData[] items = new CollectableItemData[numItems];
 		for (int i = 0; i < numItems; i++)
 		{
-			array[i] = GenerateRandomItem(itemGrade);
+			items[i] = GenerateRandomItem(itemGrade);
 		}
-		return array;
+		return items;
 	}
 
 	public static int GenerateUniqueID(CollectableItemData itemData)
@@ -555,7 +554,7 @@ public class ItemGenerationData
 		if (itemData.generatedID == 0)
 		{
 			long ticks = DateTime.Now.Ticks;
-			UnityEngine.Random.seed = (int)((long)UnityEngine.Random.Range(int.MinValue, int.MaxValue) + DateTime.Now.Ticks);
+			UnityEngine.Random.seed = (int)(UnityEngine.Random.Range(int.MinValue, int.MaxValue) + DateTime.Now.Ticks);
 			return string.Format("{0}|{1}|{2}|{3}|{4}|{5}", itemData.id, ticks, itemData.itemGrade, UnityEngine.Random.Range(int.MinValue, int.MaxValue), itemData.GetType(), ++UNIQUEID_OFFSET).GetHashCode();
 		}
 		return itemData.generatedID;
