@@ -12,16 +12,14 @@ namespace AlvaRa
 		{
 			// Produces uppercase RRGGBBAA with two digits per byte, e.g. (255,128,0,255) gives
 			// FF8000FF.
-			string hex = color.r.ToString("X2") + color.g.ToString("X2") + color.b.ToString("X2") + color.a.ToString("X2");
-			return hex;
+			return color.r.ToString("X2") + color.g.ToString("X2") + color.b.ToString("X2") + color.a.ToString("X2");
 		}
 
 		// Return the hex representation of the color.
 		public static string ToHex( this Color color )
 		{
 			Color32 color32 = color;
-			string hex = color32.r.ToString("X2") + color32.g.ToString("X2") + color32.b.ToString("X2") + color32.a.ToString("X2");
-			return hex;
+			return color32.r.ToString("X2") + color32.g.ToString("X2") + color32.b.ToString("X2") + color32.a.ToString("X2");
 		}
 
 		public static Color Inverse(this Color color)

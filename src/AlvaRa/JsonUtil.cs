@@ -73,8 +73,7 @@ namespace AlvaRa {
             // ParseValue yields a built instance for an object, a double for a number, a string, a
             // bool or an ArrayList for an array, so T must match the kind of the JSON's top-level
             // value.
-            T obj = (T)ParseValue(stringReader, typeof(T), ref success);
-			return obj;
+            return (T)ParseValue(stringReader, typeof(T), ref success);
 		}
 
         /// <summary>
@@ -89,8 +88,7 @@ namespace AlvaRa {
             // Same path as the generic overload, for a type known only at run time; the caller
             // casts the result.
             var stringReader = new StringReader(jsonString);
-            object returnValue = ParseValue(stringReader, type, ref success);
-            return returnValue;
+            return ParseValue(stringReader, type, ref success);
 		}
 
 		/// <summary>
@@ -738,7 +736,7 @@ namespace AlvaRa {
             } else if (type == typeof(Color)) {
                 // Colours go through Color32, so each channel is stored in the 0–255 range, and
                 // become a quoted hex string that AssignMemberValue turns back through HexToColor.
-                jsonString += string.Format("{0}\"{1}\":\"{2}\"", leadComma, name, Utilities.ColorToHex((Color32)((Color)val)));
+                jsonString += string.Format("{0}\"{1}\":\"{2}\"", leadComma, name, Utilities.ColorToHex((Color)val));
             } else if (val == null) {
                 // A null array, list or class member is written as null.
                 jsonString += string.Format("{0}\"{1}\":null", leadComma, name);

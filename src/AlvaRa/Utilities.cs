@@ -54,8 +54,7 @@ public static class Utilities
 	public static string GetProjectName() 
 	{
 		string[] s = Application.dataPath.Split('/');
-		string projectName = s[s.Length - 2];
-		return projectName;
+		return s[s.Length - 2];
 	}
 		
 	public static TOutput[] ConvertComponents<TInput,TOutput>(TInput[] input) where TOutput:class
@@ -127,8 +126,7 @@ public static class Utilities
 	
 	public static string ColorToHex(Color32 color)
 	{
-	    string hex = color.r.ToString("X2") + color.g.ToString("X2") + color.b.ToString("X2")+ color.a.ToString("X2");
-	    return hex;
+	    return color.r.ToString("X2") + color.g.ToString("X2") + color.b.ToString("X2")+ color.a.ToString("X2");
 	}
 
 	public static Color HexToColor(string hex)
