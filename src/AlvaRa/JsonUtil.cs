@@ -360,36 +360,36 @@ namespace AlvaRa {
                         // JSON length are removed; existing [1,2,3] with JSON [7] gives [7].
                         if (type.GetGenericTypeDefinition() == typeof(List< >)) {
                             IList _list = (IList)getter.Invoke(obj, null);
-                            Type _type = type.GetGenericArguments()[0];
+                            Type elementType = type.GetGenericArguments()[0];
                             bool setListAfterPopulation = false;
                             // A null list is created here and assigned only after it is filled; a
                             // reused list is changed in place and needs no setter call.
                             if (_list == null) {
                                 setListAfterPopulation = true;
-                                Type _listType = typeof(List< >).MakeGenericType(new Type[] { _type });
+                                Type _listType = typeof(List< >).MakeGenericType(new Type[] { elementType });
                                 _list = (IList)Activator.CreateInstance(_listType);
                             }
 
                             for (int i = 0, count = ((ArrayList)value).Count; i < count; i++) {
                                 if (i < _list.Count) {
-                                    if (_type.IsEnum) {
+                                    if (elementType.IsEnum) {
                                         if (((ArrayList)value)[i] is string) {
-                                            _list[i] = Enum.ToObject(_type, 0);
+                                            _list[i] = Enum.ToObject(elementType, 0);
                                         } else {
-                                            _list[i] = Enum.ToObject(_type, Convert.ToInt32(((ArrayList)value)[i]));
+                                            _list[i] = Enum.ToObject(elementType, Convert.ToInt32(((ArrayList)value)[i]));
                                         }
                                     } else {
-                                        _list[i] = Convert.ChangeType(((ArrayList)value)[i], _type);
+                                        _list[i] = Convert.ChangeType(((ArrayList)value)[i], elementType);
                                     }
                                 } else {
-                                    if (_type.IsEnum) {
+                                    if (elementType.IsEnum) {
                                         if (((ArrayList)value)[i] is string) {
-                                            _list.Add(Enum.ToObject(_type, 0));
+                                            _list.Add(Enum.ToObject(elementType, 0));
                                         } else {
-                                            _list.Add(Enum.ToObject(_type, Convert.ToInt32(((ArrayList)value)[i])));
+                                            _list.Add(Enum.ToObject(elementType, Convert.ToInt32(((ArrayList)value)[i])));
                                         }
                                     } else {
-                                        _list.Add(Convert.ChangeType(((ArrayList)value)[i], _type));
+                                        _list.Add(Convert.ChangeType(((ArrayList)value)[i], elementType));
                                     }
                                 }
                             }
@@ -443,34 +443,34 @@ namespace AlvaRa {
                         // As with properties, an existing list is filled in place, and a new one
                         // is stored only when the field was null.
                         IList _list = (IList)fieldInfo.GetValue(obj);
-                        Type _type = type.GetGenericArguments()[0];
+                        Type elementType = type.GetGenericArguments()[0];
                         bool setListAfterPopulation = false;
                         if (_list == null) {
                             setListAfterPopulation = true;
-                            Type _listType = typeof(List< >).MakeGenericType(new Type[] { _type });
+                            Type _listType = typeof(List< >).MakeGenericType(new Type[] { elementType });
                             _list = (IList)Activator.CreateInstance(_listType);
                         }
 
                         for (int i = 0, count = ((ArrayList)value).Count; i < count; i++) {
                             if (i < _list.Count) {
-                                if (_type.IsEnum) {
+                                if (elementType.IsEnum) {
                                     if (((ArrayList)value)[i] is string) {
-                                        _list[i] = Enum.ToObject(_type, 0);
+                                        _list[i] = Enum.ToObject(elementType, 0);
                                     } else {
-                                        _list[i] = Enum.ToObject(_type, Convert.ToInt32(((ArrayList)value)[i]));
+                                        _list[i] = Enum.ToObject(elementType, Convert.ToInt32(((ArrayList)value)[i]));
                                     }
                                 } else {
-                                    _list[i] = Convert.ChangeType(((ArrayList)value)[i], _type);
+                                    _list[i] = Convert.ChangeType(((ArrayList)value)[i], elementType);
                                 }
                             } else {
-                                if (_type.IsEnum) {
+                                if (elementType.IsEnum) {
                                     if (((ArrayList)value)[i] is string) {
-                                        _list.Add(Enum.ToObject(_type, 0));
+                                        _list.Add(Enum.ToObject(elementType, 0));
                                     } else {
-                                        _list.Add(Enum.ToObject(_type, Convert.ToInt32(((ArrayList)value)[i])));
+                                        _list.Add(Enum.ToObject(elementType, Convert.ToInt32(((ArrayList)value)[i])));
                                     }
                                 } else {
-                                    _list.Add(Convert.ChangeType(((ArrayList)value)[i], _type));
+                                    _list.Add(Convert.ChangeType(((ArrayList)value)[i], elementType));
                                 }
                             }
                         }
@@ -506,8 +506,8 @@ namespace AlvaRa {
 			
 			bool parseArrayComplete = false;
 			while (!parseArrayComplete) {
-                TOKEN c = NextToken(reader);
-                switch (c) {
+                TOKEN token = NextToken(reader);
+                switch (token) {
                     // An unrecognised word or the end of the input ends the array with null and
                     // fails the parse.
                     case TOKEN.NONE:
@@ -519,7 +519,7 @@ namespace AlvaRa {
                     case TOKEN.TRUE:
                     case TOKEN.FALSE:
                     case TOKEN.NULL:
-                        returnValues.Add(c == TOKEN.NULL ? null : (object)(c == TOKEN.TRUE));
+                        returnValues.Add(token == TOKEN.NULL ? null : (object)(token == TOKEN.TRUE));
                         continue;
                     case TOKEN.COMMA:
                         reader.Read();
@@ -529,27 +529,27 @@ namespace AlvaRa {
                         reader.Read();
                         continue;
                     default:
-                        object o;
+                        object element;
                         if (NextToken(reader) == TOKEN.CURLY_OPEN) {
-                            o = ParseValue(reader, arrayObjectType, ref success);
+                            element = ParseValue(reader, arrayObjectType, ref success);
                             // When a nested object fails, the reader is advanced to the bracket
                             // that closes this array, counting nested square brackets, before the
                             // parse fails.
-                            if (o == null) {
+                            if (element == null) {
                                 //Error in nested object, scan away.
                                 var levels = 1;
                                 var terminationFound = false;
                                 while (!terminationFound) {
                                     reader.Read();//Begin reading
-                                    c = NextToken(reader);
-                                    if (c == TOKEN.SQUARED_OPEN) {
+                                    token = NextToken(reader);
+                                    if (token == TOKEN.SQUARED_OPEN) {
                                         levels++;
-                                    } else if (c == TOKEN.SQUARED_CLOSE) {
+                                    } else if (token == TOKEN.SQUARED_CLOSE) {
                                         levels--;
                                         if (levels == 0) {
                                             terminationFound = true;
                                         }
-                                    } else if (c == TOKEN.EOF) {
+                                    } else if (token == TOKEN.EOF) {
                                         terminationFound = true;
                                     }
                                 }
@@ -557,11 +557,11 @@ namespace AlvaRa {
                                 return null;
                             }
                         } else {
-                            o = ParseValue(reader, ref success);
+                            element = ParseValue(reader, ref success);
                         }
                         // Untyped elements keep their parsed form (numbers stay double);
                         // AssignMemberValue converts them element by element.
-                        returnValues.Add(o);
+                        returnValues.Add(element);
                         break;
                 }
 			}
